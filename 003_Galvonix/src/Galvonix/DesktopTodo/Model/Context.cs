@@ -8,6 +8,8 @@ namespace Galvonix.DesktopTodo.Model
 {
     public class Context : DesktopTodoObject, INotifyPropertyChanged
     {
+        public static readonly Context None = CreateNone();
+
         /// <summary>
         /// Placeholder context; Id "0" matches the "0" default of Task.Context.
         /// </summary>

@@ -10,6 +10,8 @@ namespace Galvonix.DesktopTodo.Model
     /// </summary>
     public class Folder : DesktopTodoObject, INotifyPropertyChanged
     {
+        public static readonly Folder None = CreateNone();
+
         /// <summary>
         /// Placeholder entry for notes with no folder. Id "0" equals Note.Folder's default, so new
         /// notes resolve to it.

@@ -15,6 +15,28 @@ namespace Galvonix.DesktopTodo.Model
 {	
 	public class Task : DesktopTodoObject, INotifyPropertyChanged
 	{
+        public static readonly Task None = CreateNone();
+
+        /// <summary>
+        /// Starts with the model's defaults: no folder, context or parent ("0"), Normal priority
+        /// and every date at UnixEpoch, so a new task is open and undated.
+        /// </summary>
+        public Task() {
+            Title = "";
+            Note = "";
+            Folder = "0";
+            Context = "0";
+            Parent = "0";
+            Tag = "";
+            Priority = 1;
+            StartDate = UnixDateTimeHelper.UnixEpoch;
+            StartTime = UnixDateTimeHelper.UnixEpoch;
+            DueDate = UnixDateTimeHelper.UnixEpoch;
+            DueTime = UnixDateTimeHelper.UnixEpoch;
+            CompletionDate = UnixDateTimeHelper.UnixEpoch;
+            Repeat = "";
+        }
+
         /// <summary>
         /// Builds the placeholder task. Its Id "0" matches the "0" default declared for Folder,
         /// Context and Parent.
@@ -439,7 +461,15 @@ namespace Galvonix.DesktopTodo.Model
             }
 		}
 
-        private Dictionary<string, string> repeatDictionary = new Dictionary<string, string>();
+        private Dictionary<string, string> repeatDictionary = new Dictionary<string, string>()
+        {
+            { "none", "" },
+            { "daily", "rd" },
+            { "weekly", "rw" },
+            { "biweekly", "r2w" },
+            { "monthly", "rm" },
+            { "yearly", "ry" },
+        };
 		
 		private string _repeat;
 		[JsonProperty(PropertyName = "repeat")]
