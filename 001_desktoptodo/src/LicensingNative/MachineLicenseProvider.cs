@@ -127,7 +127,7 @@ namespace LicensingNative
         {
             // The name is sSignedString + "][" + sSSNU, the same form ComputeHash uses when
             // writing.
-            uint dataStreamPointer = CreateFile(sSignedString + "][" + sSSNU, SignBitMask, 1, IntPtr.Zero, 3, 0, IntPtr.Zero);
+            uint dataStreamPointer = CreateFile(sSignedString + "][" + sSSNU, SignBitMask, 1u, IntPtr.Zero, 3u, 0u, IntPtr.Zero);
             // uint.MaxValue marks a failed open. The exception carries sSignedString, and
             // TryReadPayload turns it into "".
             if (dataStreamPointer != uint.MaxValue)
@@ -151,7 +151,7 @@ namespace LicensingNative
         {
             byte[] KeyData = System.Text.Encoding.ASCII.GetBytes(sKey);
             uint HashSize = 0;
-            uint CryptoHashPointer = CreateFile(sMessage + "][" + sSSNU, Bit30Mask, 2, IntPtr.Zero, 2, 0, IntPtr.Zero);
+            uint CryptoHashPointer = CreateFile(sMessage + "][" + sSSNU, Bit30Mask, 2u, IntPtr.Zero, 2u, 0u, IntPtr.Zero);
             bool BSuccess = WriteFile(CryptoHashPointer, KeyData, (uint)KeyData.Length, ref HashSize, IntPtr.Zero);
             // The handle is closed before the result is checked, so it is released on both paths.
             CloseHandle(CryptoHashPointer);
@@ -804,28 +804,28 @@ namespace LicensingNative
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetSerializedItem(object obj,
-            HostState.ASlXt52oqrIVSLmoBG handler)
+            HostState.Mode handler)
         {
         ((RIRMLKkt1FeALHoq18.af)obj).k8KQowIVo(handler);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void WriteRecord(object obj,
-            HostOperation.LAGEFiUogQEtREhhO5 handler)
+            HostOperation.Status handler)
         {
         ((RIRMLKkt1FeALHoq18.af)obj).TpDvid1Ro(handler);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void ReadRecord(object obj,
-            HostOperation.LAGEFiUogQEtREhhO5 handler)
+            HostOperation.Status handler)
         {
         ((RIRMLKkt1FeALHoq18.af)obj).l0EFvu35H(handler);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void ValidateRecord(object obj,
-            HostOperation.LAGEFiUogQEtREhhO5 handler)
+            HostOperation.Status handler)
         {
         ((RIRMLKkt1FeALHoq18.af)obj).wFr70sb5R(handler);
         }

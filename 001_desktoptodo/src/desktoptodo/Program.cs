@@ -11,7 +11,7 @@ namespace desktoptodo
     /// <summary>
     /// This class used just to put the LicenseProvider attribute
     /// </summary>
-    [LicenseProvider(typeof(Licensing.ControlLicenseProvider))]
+    [LicenseProvider(typeof(LicensingNative.MachineLicenseProvider))]
     static class Program
     {
         /// <summary>

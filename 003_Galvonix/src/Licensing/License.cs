@@ -163,7 +163,7 @@ namespace Helpers
 
 namespace Storage
 {
-    internal class LicenseManager2
+    internal partial class LicenseManager2
     {
         private DateTime lastChecked;
         private Boolean isRegistered;
