@@ -29,6 +29,29 @@ namespace desktoptodo.Controller
         private AccountInfo _accountInfo;
         private readonly TagManager _tagManager;
 
+        public DesktopTodoSynchronizer(IApplicationView applicationView, TagManager tagManager)
+        {
+            _applicationView = applicationView;
+            _tagManager = tagManager;
+            _session = Session.CurrentSession();
+
+            _requestUserId = new RequestUserId();
+            _requestUserId.GotUserId += RequestUserIdCompleted;
+            _requestToken = new RequestToken();
+            _requestToken.GotToken += RequestTokenCompleted;
+            _requestAccountInfo = new RequestAccountInfo();
+            _requestAccountInfo.GotAccountInfo += RequestAccountInfoCompleted;
+
+            _folderSynchronizer = new FolderSynchronizer();
+            _folderSynchronizer.FolderSyncDone += FolderSyncCompleted;
+            _contextSynchronizer = new ContextSynchronizer();
+            _contextSynchronizer.ContextSyncDone += ContextSyncCompleted;
+            _taskSynchronizer = new TaskSynchronizer();
+            _taskSynchronizer.TaskSyncDone += TaskSyncCompleted;
+            _noteSynchronizer = new NoteSynchronizer();
+            _noteSynchronizer.NoteSyncDone += NoteSyncCompleted;
+        }
+
         public DesktopTodoContext DbContext
         {
             get { return _dbContext; }

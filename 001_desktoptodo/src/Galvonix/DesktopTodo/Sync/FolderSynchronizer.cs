@@ -11,9 +11,6 @@ namespace Galvonix.DesktopTodo.Sync
     /// </summary>
     public class WebClientToodledo : IWebClient
     {
-        private const string BaseUrl = "http://api.toodledo.com/2/";
-        private const string BaseUrlSSL = "https://api.toodledo.com/2/";
-
         public event EventHandler<WebClientResponseEventArgs> ResponseGet;
         
         public event EventHandler<WebClientResponseEventArgs> ResponsePost;
@@ -24,7 +21,7 @@ namespace Galvonix.DesktopTodo.Sync
 
         public void Get(string command, bool useSSL)
         {
-            string baseUrl = useSSL ? BaseUrlSSL : BaseUrl;
+            string baseUrl = useSSL ? mConfigManager.ServiceSslUrl : mConfigManager.ServiceUrl;
 
             // A new WebClient is made for each request, so the completed handler is attached to it
             // only once and proxy settings are read each time.
@@ -36,7 +33,7 @@ namespace Galvonix.DesktopTodo.Sync
 
         public void Post(string command, string data, bool useSSL)
         {
-            string baseUrl = useSSL ? BaseUrlSSL : BaseUrl;
+            string baseUrl = useSSL ? mConfigManager.ServiceSslUrl : mConfigManager.ServiceUrl;
 
             InitializeWebClient();
 
@@ -76,7 +73,7 @@ namespace Galvonix.DesktopTodo.Sync
             WebClientResponseEventArgs res = new WebClientResponseEventArgs()
             {
                 Error = e.Error,
-                Result = e.Result
+                Result = e.Error == null ? e.Result : e.Error.Message
             };
 
             if (ResponsePost != null)

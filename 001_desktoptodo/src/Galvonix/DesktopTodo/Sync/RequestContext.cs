@@ -59,7 +59,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = new DoParseResponse(ParseContexts);
             mDoNotifyResponse = new DoNotifyResponse(NotifyGotContexts);
 
-            get("https://" + session.Key + "@api.backpackit.com/ext/tags/format/js");
+            get("ext/tags/format/js?key=" + session.Key);
         }
 
         public void AddContext(Context context, Session session)
@@ -69,7 +69,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = new DoParseResponse(ParseAddContext);
             mDoNotifyResponse = new DoNotifyResponse(NotifyAddContext);
             
-            get(string.Format("https://{1}@api.backpackit.com/ext/tags/create/format/js?name={0}", HttpUtility.UrlEncode(context.Name), session.Key));
+            get(string.Format("ext/tags/create/format/js?name={0}&key={1}", HttpUtility.UrlEncode(context.Name), session.Key));
         }
 
         public void EditContext(Context context, Session session)
@@ -80,7 +80,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = null;
             mDoNotifyResponse = new DoNotifyResponse(NotifyEditContext);
             
-            get(string.Format("https://{2}@api.backpackit.com/ext/tags/edit/format/js?tag_id={0}&name={1}", context.Id, HttpUtility.UrlEncode(context.Name), session.Key));
+            get(string.Format("ext/tags/edit/format/js?tag_id={0}&name={1}&key={2}", context.Id, HttpUtility.UrlEncode(context.Name), session.Key));
         }
 
         public void DeleteContext(string contextId, Session session)
@@ -91,7 +91,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = null;
             mDoNotifyResponse = new DoNotifyResponse(NotifyDeleteContext);
             
-            get(string.Format("https://{1}@api.backpackit.com/ext/tags/remove/format/js?tag_id={0}", contextId, session.Key));
+            get(string.Format("ext/tags/remove/format/js?tag_id={0}&key={1}", contextId, session.Key));
         }
 
         private void ParseContexts(string responseStr)

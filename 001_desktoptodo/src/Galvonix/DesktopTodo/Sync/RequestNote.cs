@@ -64,7 +64,7 @@ namespace Galvonix.DesktopTodo.Sync
                 if (sb.Length > 0) sb.Append(",");
                 // Title and text go through EncodeText, while the folder is written bare, as a
                 // JSON number.
-                sb.Append("{\"id\": null, \"title\": " + EncodeText(note.Title) + ", \"folder\": " + note.Folder + ", \"text\": " + EncodeText(note.Text) + "}");
+                sb.Append("{\"id\": null, \"title\": \"" + EncodeText(note.Title) + "\", \"folder\": " + note.Folder + ", \"text\": \"" + EncodeText(note.Text) + "\"}");
             }
 
             post("add_notes.php?key=" + session.Key + "&notes=" + sb + "", "");
@@ -87,7 +87,7 @@ namespace Galvonix.DesktopTodo.Sync
                 }
                 Note note = notes[i];
                 if (sb.Length > 0) sb.Append(",");
-                sb.Append("{\"id\": \"" + note.Id + "\", \"title\": " + EncodeText(note.Title) + ", \"folder\": " + note.Folder + ", \"text\": " + EncodeText(note.Text) + "}");
+                sb.Append("{\"id\": \"" + note.Id + "\", \"title\": \"" + EncodeText(note.Title) + "\", \"folder\": " + note.Folder + ", \"text\": \"" + EncodeText(note.Text) + "\"}");
             }
 
             post("edit_notes.php?key=" + session.Key + "&notes=" + sb + "", "");

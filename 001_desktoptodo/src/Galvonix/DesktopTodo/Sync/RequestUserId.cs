@@ -30,7 +30,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = new DoParseResponse(ParseResponse);
             mDoNotifyResponse = new DoNotifyResponse(NotifyResponse);
 
-            get("https://api.backpackit.com/ext/authenticate_hash/" 
+            get("ext/authenticate_hash/" 
                 + md5Hash + "/format/js?login=" 
                 + EncodeText(account.UserName) + "&password=" + 
                 EncodeText(account.Password), true);

@@ -54,18 +54,34 @@ namespace Galvonix.DesktopTodo.Sync
 
 		private int mCurrentIndex;
 
+		public TaskSynchronizer()
+		{
+			mConfigManager = new desktoptodo.ConfigManager();
+			mRequestTask = new RequestTask();
+			mTasksAdded = new List<Task>();
+			mTasksEdited = new List<Task>();
+			mTasksDeleted = new List<Task>();
+			mNewSubtask = new List<Task>();
+
+			mRequestTask.GotTasks += OnGetTasks;
+			mRequestTask.GotDeletedTasks += OnGetDeletedTasks;
+			mRequestTask.TaskAdded += OnAddTask;
+			mRequestTask.TaskDeleted += OnTaskDeleted;
+			mRequestTask.TaskEdited += OnTaskEdited;
+		}
+
 		public override int NewCount
 		{
 			get { return mNewObjects.Count + mNewSubtask.Count; }
 		}
 
 		/// <summary>
-		/// Tasks whose Parent is not the all-zero id are subtasks; they are held back until every
+		/// Tasks whose Parent is not Task.None's id are subtasks; they are held back until every
 		/// top-level new task has been added, so their parent's server id is known first.
 		/// </summary>
 		public void RegisterNew(Task task)
 		{
-			if (task.Parent != "00000000000000000000000000000000")
+			if (task.Parent != Task.None.Id)
 			{
 				mNewSubtask.Add(task);
 				return;
@@ -234,7 +250,7 @@ namespace Galvonix.DesktopTodo.Sync
 			{
 				// Error code 13 skips the rest of the add step and carries on with deletes rather
 				// than ending the sync.
-				if ((int)e.Error.Data["Code"] == 13)
+				if ((int)e.Error.Data["ErrorCode"] == 13)
 				{
 					DeleteTask();
 				}
@@ -248,7 +264,7 @@ namespace Galvonix.DesktopTodo.Sync
 		private void OnTaskDeleted(object sender, ResponseEventArgs args)
 		{
 			// Error code 7 is handled like success: the batch is dropped and the next one is sent.
-			if (args.Error == null || (int)args.Error.Data["Code"] == 7)
+			if (args.Error == null || (int)args.Error.Data["ErrorCode"] == 7)
 			{
 				// Deletes and edits go out in batches of at most 50, so only the first 50 entries
 				// are removed before the next request.
