@@ -171,7 +171,7 @@ namespace App.Tests
         #region Helpers
         /// <summary>
         /// Folders Work and Spare, contexts Home and Office, task Plan (with a subtask) and Other,
-        /// notes Text and Scrap; Plan's texts and the first note carry characters that need escaping.
+        /// notes Quote (in Work) and Scrap; Plan's texts and the first note carry characters that need escaping.
         /// </summary>
         private static void AddData(Client c)
         {
@@ -186,7 +186,7 @@ namespace App.Tests
             c.Db.AddTask(new Task { Title = "Other" });
             c.Db.SaveChanges();
             c.Db.AddTask(new Task { Title = "Sub", Parent = task.Id });
-            c.Db.AddNote(new Note { Title = "Quote", Text = Text });
+            c.Db.AddNote(new Note { Title = "Quote", Text = Text, Folder = work.Id });
             c.Db.AddNote(new Note { Title = "Scrap" });
             c.Db.SaveChanges();
         }
@@ -200,7 +200,9 @@ namespace App.Tests
             Assert.That(task.Children, Is.EqualTo(1));
             Assert.That(c.Db.GetSubTasks(task).Single().Title, Is.EqualTo("Sub"));
             Assert.That(c.Db.Tasks.Count(), Is.EqualTo(2));
-            Assert.That(c.Db.Notes.Single(x => x.Title == "Quote & more").Text, Is.EqualTo(Text));
+            Note note = c.Db.Notes.Single(x => x.Title == "Quote & more");
+            Assert.That(note.Text, Is.EqualTo(Text));
+            Assert.That(note.Folder, Is.EqualTo(task.Folder));
         }
 
         private static int FreePort()

@@ -256,6 +256,7 @@ namespace Galvonix.DesktopTodo.Sync
 
         private List<Folder> mLocalFolders;
         private List<Task> mLocalTasks;
+        private List<Note> mLocalNotes;
 
         private List<Folder> mFoldersAdded;
         private List<Folder> mFoldersDeleted;
@@ -277,11 +278,12 @@ namespace Galvonix.DesktopTodo.Sync
         /// server's folders if it has changes, then edits, then FolderSyncDone. Each response
         /// handler starts the next step.
         /// </summary>
-        public void Sync(bool serverHasChanges, List<Folder> folders, List<Task> tasks)
+        public void Sync(bool serverHasChanges, List<Folder> folders, List<Task> tasks, List<Note> notes)
         {
             mServerHasChanges = serverHasChanges;
             mLocalFolders = folders;
             mLocalTasks = tasks;
+            mLocalNotes = notes;
 
             // The result lists are reused and handed to FolderSyncDone, so a new Sync empties the
             // lists a listener got from the last run.
@@ -347,9 +349,10 @@ namespace Galvonix.DesktopTodo.Sync
             if (e.Error == null)
             {
                 // Requests always take the head of the queue, so mNewObjects[0] is the folder this
-                // response belongs to. Its tasks move to the id the server assigned.
+                // response belongs to. Its tasks and notes move to the id the server assigned.
                 var tasks = mLocalTasks.FindAll(x => x.Folder == mNewObjects[0].Id);
                 tasks.ForEach(task => task.Folder = e.Folder.Id);
+                mLocalNotes.FindAll(x => x.Folder == mNewObjects[0].Id).ForEach(note => note.Folder = e.Folder.Id);
 
                 // The local placeholder is swapped for the server's folder. Listeners see this as
                 // the old folder deleted and the new one added.
