@@ -4,11 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Galvonix.DesktopTodo.Model;
-using Galvonix.DesktopTodo.Util.Forms;
-using Galvonix.DesktopTodo.Util.Grid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Galvonix.DesktopTodo.DataAccess.Model;
 using Galvonix.DesktopTodo.Util;
 using desktoptodo.Controller;
 
@@ -90,7 +87,7 @@ namespace desktoptodo.View
             // 
             this.colFolder.Caption = "Folder";
             this.colFolder.ColumnEdit = this.noteFolder;
-            this.colFolder.FieldName = "FolderId";
+            this.colFolder.FieldName = "Folder";
             this.colFolder.Name = "colFolder";
             this.colFolder.OptionsColumn.AllowShowHide = false;
             this.colFolder.OptionsFilter.FilterPopupMode = DevExpress.XtraGrid.Columns.FilterPopupMode.CheckedList;
