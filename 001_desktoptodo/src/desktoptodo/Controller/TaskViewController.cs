@@ -32,6 +32,24 @@ namespace desktoptodo.Controller
 			set { mSelectionParam = value; }
 		}
 
+		public TaskViewController(desktoptodo.View.IApplicationView appView, desktoptodo.View.ITaskView taskView, DesktopTodoContext dbContext,
+			TagManager tagManager, TaskSelectionParam selectionParam)
+			: base(appView, taskView, dbContext)
+		{
+			mTaskView = taskView;
+			mTagManager = tagManager;
+			mSelectionParam = selectionParam;
+
+			taskView.TaskEdited += new EventHandler<TaskEventArgs>(PageEditTask);
+			taskView.TaskCompleted += new EventHandler<TaskEventArgs>(PageAcceptTask);
+			taskView.TaskTagged += new EventHandler<TaskEventArgs>(PageEditTask);
+			taskView.FocusedTaskChanged += new EventHandler<TaskEventArgs>(PageShowTaskPreview);
+			taskView.PopupOnTaskArea += new EventHandler(PageShowPreviewPopupMenu);
+			taskView.PopupOutsideTaskArea += new EventHandler(PageShowNewPopupMenu);
+
+			LoadDbContext(dbContext);
+		}
+
 		/// <summary>
 		/// Subscribes to the context's change events, so each call adds another set of handlers.
 		/// </summary>
@@ -61,6 +79,34 @@ namespace desktoptodo.Controller
 		public override void LoadData(Navigation navigation)
 		{
 			LoadTasks(TasksSelectionParam, navigation);
+		}
+
+		/// <summary>
+		/// Opens a new task, prefilled by the navigation node, in the task dialog and saves it on
+		/// OK. A subtask goes under the focused task.
+		/// </summary>
+		public void NewTask(Navigation navigation, bool subtask)
+		{
+			Task task = navigation.NewTask();
+			if (subtask && TaskView.FocusedTask != null) task.Parent = TaskView.FocusedTask.Id;
+
+			DialogResult result = View.TaskDialogUtil.ShowTaskDialog(
+				mTaskView.View,
+				subtask ? "New Subtask" : "New Task",
+				task,
+				mDbContext.Folders.ToList(),
+				mDbContext.Contexts.ToList(),
+				mDbContext.GetActiveTasks(),
+				mDbContext
+			);
+
+			if (result == DialogResult.OK)
+			{
+				mDbContext.AddTask(task);
+				mDbContext.SaveChanges();
+
+				mTagManager.Parse(task.Tag);
+			}
 		}
 
 		public override void EditItem()
@@ -186,9 +232,9 @@ namespace desktoptodo.Controller
 		{
 			EditTaskHandler(this, args);
 
-			// An empty Repeat means the task does not repeat; otherwise completing it also runs
-			// the repeat handling.
-			if (args.Task.Repeat != "")
+			// An empty Repeat means the task does not repeat; otherwise completing it (not
+			// un-ticking it) also runs the repeat handling.
+			if (args.Task.Repeat != "" && args.Task.Completed)
 				TaskUtil.CompleteRepeatedTask(args.Task, mDbContext);
 		}
 

@@ -69,19 +69,21 @@ namespace desktoptodo.View
                                 {
                                     foreach (var task in tasks)
                                     {
-                                        // Tasks at the root have no parent record, so no child
-                                        // count is moved for them.
-                                        if (propertyName == "Parent" && task.Parent != "Root")
+                                        // A task at the root has no parent record (GetParentTask
+                                        // gives a throw-away None task), nor has the root as a new
+                                        // parent, so no child count is kept for the root.
+                                        if (propertyName == "Parent")
                                         {
                                             Task oldTask = dbContext.GetParentTask(task);
-                                            if (oldTask.Id != multiEditValue.Value)
+                                            string newParentId = (string)multiEditValue.Value;
+                                            if (oldTask.Id != newParentId)
                                             {
-                                                Task newTask = dbContext.Tasks.FirstOrDefault(e => e.Id == multiEditValue.Value);
+                                                Task newTask = dbContext.Tasks.FirstOrDefault(e => e.Id == newParentId);
                                                 // Both counts are moved before the new parent id is
                                                 // written, because the old parent is looked up from
                                                 // the task's current parent.
                                                 oldTask.Children = oldTask.Children - 1;
-                                                newTask.Children = newTask.Children + 1;
+                                                if (newTask != null) newTask.Children = newTask.Children + 1;
                                             }
                                         }
 
@@ -90,9 +92,9 @@ namespace desktoptodo.View
                                         // exactly.
                                         task.GetType().GetProperty(propertyName).SetValue(task, multiEditValue.Value, null);
 
-                                        // Repeat handling runs only when a task is being set to
-                                        // completed, not when it is cleared.
-                                        if (propertyName == "Completed" && task.Completed)
+                                        // Repeat handling runs only when a repeating task is being
+                                        // set to completed, not when it is cleared.
+                                        if (propertyName == "Completed" && task.Completed && task.Repeat != "")
                                         {
                                             TaskUtil.CompleteRepeatedTask(task, dbContext);
                                         }

@@ -18,7 +18,7 @@ using DevExpress.XtraEditors;
 namespace desktoptodo.View
 {
     /// <summary>
-    /// Grid panel for tasks with one level of subtasks, shown through the "Subtasks" relation. The
+    /// Grid panel for tasks with one level of subtasks, shown through the "SubTasks" relation. The
     /// subtask level reuses the master view's columns and handlers.
     /// </summary>
     public class TaskView : DevExpress.XtraEditors.XtraUserControl, ITaskView, IDataView
@@ -26,7 +26,7 @@ namespace desktoptodo.View
         #region Private Fields
         private GridLayoutManager layoutManager;
         private ConfigManager configManager;
-        private DateTimeControl dateTimeControl1;
+        private DateTimeEdit dateTimeControl1;
 
         private System.ComponentModel.IContainer components = null;
         private DevExpress.XtraGrid.GridControl gridControl1;
@@ -64,7 +64,7 @@ namespace desktoptodo.View
 
             configManager = new ConfigManager();
 
-            dateTimeControl1 = new DateTimeControl();
+            dateTimeControl1 = new DateTimeEdit();
 
             PreparePopupDateTimeControl();
 
@@ -341,7 +341,7 @@ namespace desktoptodo.View
                     TaskCompleted(this, new TaskEventArgs() { Task = task });
                 }
             }
-            else if (e.Column == parentView.Columns["Tags"])
+            else if (e.Column == parentView.Columns["Tag"])
             {
                 if (TaskTagged != null)
                 {
@@ -412,12 +412,12 @@ namespace desktoptodo.View
                 value1 = row1.DueDateTime;
                 value2 = row2.DueDateTime;
             }
-            else if (e.Column == gridView1.Columns["Priority"])
+            else if (e.Column == gridView1.Columns["PriorityString"])
             {
                 value1 = row1.Priority;
                 value2 = row2.Priority;
             }
-            else if (e.Column == gridView1.Columns["Status"])
+            else if (e.Column == gridView1.Columns["StatusString"])
             {
                 value1 = row1.Status;
                 value2 = row2.Status;
@@ -483,9 +483,9 @@ namespace desktoptodo.View
                 gridLayoutManager.LoadFromXml();
             }
 
-            // ParentId would repeat the same value on every subtask row, so it stays hidden
+            // Parent would repeat the same value on every subtask row, so it stays hidden
             // whatever the saved layout says.
-            parentView.Columns["ParentId"].Visible = false;
+            parentView.Columns["Parent"].Visible = false;
             parentView.OptionsView.ShowVerticalLines = gridView1.OptionsView.ShowVerticalLines;
         }
 
@@ -762,7 +762,7 @@ namespace desktoptodo.View
             // 
             this.colStatus.Caption = "Status";
             this.colStatus.ColumnEdit = this.repComboStatus;
-            this.colStatus.FieldName = "Status";
+            this.colStatus.FieldName = "StatusString";
             this.colStatus.Name = "colStatus";
             this.colStatus.SortMode = DevExpress.XtraGrid.ColumnSortMode.Custom;
             this.colStatus.Visible = true;
@@ -775,24 +775,18 @@ namespace desktoptodo.View
             this.repComboStatus.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
                 new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.repComboStatus.Items.AddRange(new object[] {
-                "None",
-                "Next Action",
-                "Active",
-                "Planning",
-                "Delegated",
-                "Waiting",
-                "Hold",
-                "Postponed",
-                "Someday",
-                "Canceled",
-                "Reference"});
+                "Not Started",
+                "In Progress",
+                "On Hold",
+                "Completed",
+                "Cancelled"});
             this.repComboStatus.Name = "repComboStatus";
             // 
             // colPriority
             // 
             this.colPriority.Caption = "Priority";
             this.colPriority.ColumnEdit = this.repComboPriority;
-            this.colPriority.FieldName = "Priority";
+            this.colPriority.FieldName = "PriorityString";
             this.colPriority.Name = "colPriority";
             this.colPriority.SortMode = DevExpress.XtraGrid.ColumnSortMode.Custom;
             this.colPriority.Visible = true;
@@ -805,11 +799,9 @@ namespace desktoptodo.View
             this.repComboPriority.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
                 new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.repComboPriority.Items.AddRange(new object[] {
-                "Later",
-                "Low",
-                "Medium",
                 "High",
-                "Highest"});
+                "Normal",
+                "Low"});
             this.repComboPriority.Name = "repComboPriority";
             // 
             // colDueDateTime
@@ -914,7 +906,7 @@ namespace desktoptodo.View
             // gridControl1
             // 
             this.gridControl1.Dock = System.Windows.Forms.DockStyle.Fill;
-            gridLevelNode1.RelationName = "Subtasks";
+            gridLevelNode1.RelationName = "SubTasks";
             this.gridControl1.LevelTree.Nodes.AddRange(new DevExpress.XtraGrid.GridLevelNode[] {
                 gridLevelNode1});
             this.gridControl1.Location = new System.Drawing.Point(0, 0);
@@ -1102,7 +1094,7 @@ namespace desktoptodo.View
             // colTags
             // 
             this.colTags.Caption = "Tags";
-            this.colTags.FieldName = "Tags";
+            this.colTags.FieldName = "Tag";
             this.colTags.Name = "colTags";
             this.colTags.OptionsColumn.AllowGroup = DevExpress.Utils.DefaultBoolean.False;
             this.colTags.Visible = true;
@@ -1125,7 +1117,7 @@ namespace desktoptodo.View
             // 
             this.colCompletedDateTime.Caption = "Completed Date";
             this.colCompletedDateTime.ColumnEdit = this.repDateCompleted;
-            this.colCompletedDateTime.FieldName = "CompletedDateTime";
+            this.colCompletedDateTime.FieldName = "CompletionDate";
             this.colCompletedDateTime.Name = "colCompletedDateTime";
             this.colCompletedDateTime.OptionsFilter.ShowEmptyDateFilter = true;
             this.colCompletedDateTime.SortMode = DevExpress.XtraGrid.ColumnSortMode.Custom;
@@ -1145,7 +1137,7 @@ namespace desktoptodo.View
             // colParentId
             // 
             this.colParentId.Caption = "Parent";
-            this.colParentId.FieldName = "ParentId";
+            this.colParentId.FieldName = "Parent";
             this.colParentId.Name = "colParentId";
             this.colParentId.OptionsColumn.ReadOnly = true;
             // 
