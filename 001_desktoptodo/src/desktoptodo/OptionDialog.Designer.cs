@@ -138,6 +138,7 @@ namespace desktoptodo
             this.xtraTabPage_General.Controls.Add(this.layoutControl_General);
             this.xtraTabPage_General.Name = "xtraTabPage_General";
             this.xtraTabPage_General.Size = new System.Drawing.Size(357, 284);
+            this.xtraTabPage_General.Text = "General";
             // 
             // layoutControl_General
             // 
@@ -154,6 +155,7 @@ namespace desktoptodo
             // 
             this.checkEdit_GridVerticalLines.Location = new System.Drawing.Point(12, 35);
             this.checkEdit_GridVerticalLines.Name = "checkEdit_GridVerticalLines";
+            this.checkEdit_GridVerticalLines.Properties.Caption = "Show vertical grid lines";
             this.checkEdit_GridVerticalLines.Size = new System.Drawing.Size(333, 19);
             this.checkEdit_GridVerticalLines.StyleController = this.layoutControl_General;
             this.checkEdit_GridVerticalLines.TabIndex = 5;
@@ -162,6 +164,7 @@ namespace desktoptodo
             // 
             this.checkEdit_UseNativeWindowsBorder.Location = new System.Drawing.Point(12, 12);
             this.checkEdit_UseNativeWindowsBorder.Name = "checkEdit_UseNativeWindowsBorder";
+            this.checkEdit_UseNativeWindowsBorder.Properties.Caption = "Use native windows border";
             this.checkEdit_UseNativeWindowsBorder.Size = new System.Drawing.Size(333, 19);
             this.checkEdit_UseNativeWindowsBorder.StyleController = this.layoutControl_General;
             this.checkEdit_UseNativeWindowsBorder.TabIndex = 4;
@@ -203,6 +206,7 @@ namespace desktoptodo
             this.xtraTabPage_Sync.Controls.Add(this.layoutControl_Sync);
             this.xtraTabPage_Sync.Name = "xtraTabPage_Sync";
             this.xtraTabPage_Sync.Size = new System.Drawing.Size(357, 284);
+            this.xtraTabPage_Sync.Text = "Sync";
             // 
             // layoutControl_Sync
             // 
@@ -227,6 +231,7 @@ namespace desktoptodo
             // 
             this.checkEdit_RetrieveCompletedTask.Location = new System.Drawing.Point(24, 91);
             this.checkEdit_RetrieveCompletedTask.Name = "checkEdit_RetrieveCompletedTask";
+            this.checkEdit_RetrieveCompletedTask.Properties.Caption = "Retrieve completed tasks";
             this.checkEdit_RetrieveCompletedTask.Size = new System.Drawing.Size(309, 19);
             this.checkEdit_RetrieveCompletedTask.StyleController = this.layoutControl_Sync;
             toolTipItem.LeftIndent = 6;
@@ -258,6 +263,7 @@ namespace desktoptodo
             // 
             this.checkEdit_SyncOnInterval.Location = new System.Drawing.Point(24, 184);
             this.checkEdit_SyncOnInterval.Name = "checkEdit_SyncOnInterval";
+            this.checkEdit_SyncOnInterval.Properties.Caption = "Sync on interval";
             this.checkEdit_SyncOnInterval.Size = new System.Drawing.Size(309, 19);
             this.checkEdit_SyncOnInterval.StyleController = this.layoutControl_Sync;
             this.checkEdit_SyncOnInterval.TabIndex = 8;
@@ -267,6 +273,7 @@ namespace desktoptodo
             // 
             this.checkEdit_SyncOnExit.Location = new System.Drawing.Point(24, 161);
             this.checkEdit_SyncOnExit.Name = "checkEdit_SyncOnExit";
+            this.checkEdit_SyncOnExit.Properties.Caption = "Sync on exit";
             this.checkEdit_SyncOnExit.Size = new System.Drawing.Size(309, 19);
             this.checkEdit_SyncOnExit.StyleController = this.layoutControl_Sync;
             this.checkEdit_SyncOnExit.TabIndex = 7;
@@ -275,6 +282,7 @@ namespace desktoptodo
             // 
             this.checkEdit_SyncOnStart.Location = new System.Drawing.Point(24, 138);
             this.checkEdit_SyncOnStart.Name = "checkEdit_SyncOnStart";
+            this.checkEdit_SyncOnStart.Properties.Caption = "Sync on start";
             this.checkEdit_SyncOnStart.Size = new System.Drawing.Size(309, 19);
             this.checkEdit_SyncOnStart.StyleController = this.layoutControl_Sync;
             this.checkEdit_SyncOnStart.TabIndex = 6;
@@ -318,6 +326,7 @@ namespace desktoptodo
             this.layoutControlGroup_Account.Location = new System.Drawing.Point(0, 0);
             this.layoutControlGroup_Account.Name = "layoutControlGroup_Account";
             this.layoutControlGroup_Account.Size = new System.Drawing.Size(337, 114);
+            this.layoutControlGroup_Account.Text = "Account";
             // 
             // layoutControlItem_AccountUserName
             // 
@@ -325,6 +334,7 @@ namespace desktoptodo
             this.layoutControlItem_AccountUserName.Location = new System.Drawing.Point(0, 0);
             this.layoutControlItem_AccountUserName.Name = "layoutControlItem_AccountUserName";
             this.layoutControlItem_AccountUserName.Size = new System.Drawing.Size(313, 24);
+            this.layoutControlItem_AccountUserName.Text = "User Name";
             this.layoutControlItem_AccountUserName.TextSize = new System.Drawing.Size(138, 13);
             // 
             // layoutControlItem_AccountPassword
@@ -333,6 +343,7 @@ namespace desktoptodo
             this.layoutControlItem_AccountPassword.Location = new System.Drawing.Point(0, 24);
             this.layoutControlItem_AccountPassword.Name = "layoutControlItem_AccountPassword";
             this.layoutControlItem_AccountPassword.Size = new System.Drawing.Size(313, 24);
+            this.layoutControlItem_AccountPassword.Text = "Password";
             this.layoutControlItem_AccountPassword.TextSize = new System.Drawing.Size(138, 13);
             // 
             // layoutControlItem_RetrieveCompletedTask
@@ -428,6 +439,7 @@ namespace desktoptodo
             this.xtraTabPage_Proxy.Controls.Add(this.layoutControl_Proxy);
             this.xtraTabPage_Proxy.Name = "xtraTabPage_Proxy";
             this.xtraTabPage_Proxy.Size = new System.Drawing.Size(357, 284);
+            this.xtraTabPage_Proxy.Text = "Proxy";
             // 
             // layoutControl_Proxy
             // 
@@ -493,6 +505,7 @@ namespace desktoptodo
             // 
             this.checkEdit_UseProxy.Location = new System.Drawing.Point(12, 12);
             this.checkEdit_UseProxy.Name = "checkEdit_UseProxy";
+            this.checkEdit_UseProxy.Properties.Caption = "Use proxy";
             this.checkEdit_UseProxy.Size = new System.Drawing.Size(333, 19);
             this.checkEdit_UseProxy.StyleController = this.layoutControl_Proxy;
             this.checkEdit_UseProxy.TabIndex = 4;
@@ -529,6 +542,7 @@ namespace desktoptodo
             this.layoutControlItem_ProxyHost.Location = new System.Drawing.Point(0, 23);
             this.layoutControlItem_ProxyHost.Name = "layoutControlItem_ProxyHost";
             this.layoutControlItem_ProxyHost.Size = new System.Drawing.Size(205, 24);
+            this.layoutControlItem_ProxyHost.Text = "Host";
             this.layoutControlItem_ProxyHost.TextSize = new System.Drawing.Size(56, 13);
             // 
             // layoutControlItem_ProxyPort
@@ -537,6 +551,7 @@ namespace desktoptodo
             this.layoutControlItem_ProxyPort.Location = new System.Drawing.Point(205, 23);
             this.layoutControlItem_ProxyPort.Name = "layoutControlItem_ProxyPort";
             this.layoutControlItem_ProxyPort.Size = new System.Drawing.Size(132, 24);
+            this.layoutControlItem_ProxyPort.Text = "Port";
             this.layoutControlItem_ProxyPort.TextSize = new System.Drawing.Size(56, 13);
             // 
             // layoutControlGroup_ProxyCredentials
@@ -547,6 +562,7 @@ namespace desktoptodo
             this.layoutControlGroup_ProxyCredentials.Location = new System.Drawing.Point(0, 47);
             this.layoutControlGroup_ProxyCredentials.Name = "layoutControlGroup_ProxyCredentials";
             this.layoutControlGroup_ProxyCredentials.Size = new System.Drawing.Size(337, 91);
+            this.layoutControlGroup_ProxyCredentials.Text = "Credentials";
             // 
             // layoutControlItem_ProxyUserName
             // 
@@ -554,6 +570,7 @@ namespace desktoptodo
             this.layoutControlItem_ProxyUserName.Location = new System.Drawing.Point(0, 0);
             this.layoutControlItem_ProxyUserName.Name = "layoutControlItem_ProxyUserName";
             this.layoutControlItem_ProxyUserName.Size = new System.Drawing.Size(313, 24);
+            this.layoutControlItem_ProxyUserName.Text = "User Name";
             this.layoutControlItem_ProxyUserName.TextSize = new System.Drawing.Size(56, 13);
             // 
             // layoutControlItem_ProxyPassword
@@ -562,6 +579,7 @@ namespace desktoptodo
             this.layoutControlItem_ProxyPassword.Location = new System.Drawing.Point(0, 24);
             this.layoutControlItem_ProxyPassword.Name = "layoutControlItem_ProxyPassword";
             this.layoutControlItem_ProxyPassword.Size = new System.Drawing.Size(313, 24);
+            this.layoutControlItem_ProxyPassword.Text = "Password";
             this.layoutControlItem_ProxyPassword.TextSize = new System.Drawing.Size(56, 13);
             // 
             // emptySpaceItem_Proxy
@@ -580,6 +598,7 @@ namespace desktoptodo
             this.simpleButton_OK.Name = "simpleButton_OK";
             this.simpleButton_OK.Size = new System.Drawing.Size(75, 23);
             this.simpleButton_OK.TabIndex = 1;
+            this.simpleButton_OK.Text = "OK";
             this.simpleButton_OK.Click += new System.EventHandler(this.simpleButton_OK_Click);
             // 
             // simpleButton_Cancel
@@ -590,6 +609,7 @@ namespace desktoptodo
             this.simpleButton_Cancel.Name = "simpleButton_Cancel";
             this.simpleButton_Cancel.Size = new System.Drawing.Size(75, 23);
             this.simpleButton_Cancel.TabIndex = 2;
+            this.simpleButton_Cancel.Text = "Cancel";
             // 
             // OptionDialog
             // 
@@ -606,6 +626,7 @@ namespace desktoptodo
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Options";
             this.Load += new System.EventHandler(this.OptionDialog_Load);
             ((System.ComponentModel.ISupportInitialize)(this.xtraTabControl)).EndInit();
             this.xtraTabControl.ResumeLayout(false);

@@ -96,5 +96,14 @@ namespace desktoptodo.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Task.
+        /// </summary>
+        internal static string Task_DialogCaption {
+            get {
+                return ResourceManager.GetString("Task_DialogCaption", resourceCulture);
+            }
+        }
     }
 }

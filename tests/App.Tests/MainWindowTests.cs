@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using desktoptodo;
+using desktoptodo.View;
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using Galvonix.DesktopTodo.DataAccess;
+using Galvonix.DesktopTodo.Model;
+using NUnit.Framework;
+using Task = Galvonix.DesktopTodo.Model.Task;
+
+namespace App.Tests
+{
+    /// <summary>
+    /// The main window as the program makes it (behind the licence check), on a fresh profile
+    /// and database per test. Modal dialogs are answered from Application.Idle.
+    /// </summary>
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class MainWindowTests
+    {
+        private string mDir;
+        private readonly List<Form> mForms = new List<Form>();
+        private readonly List<EventHandler> mAnswers = new List<EventHandler>();
+
+        [SetUp]
+        public void SetUp()
+        {
+            mDir = Path.Combine(Path.GetTempPath(), "window-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(mDir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mDir);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", mDir);
+        }
+
+        [TearDown]
+        public void TearDown()
+        {
+            mAnswers.ForEach(h => Application.Idle -= h);
+            mAnswers.Clear();
+            mForms.ForEach(f => f.Dispose());
+            mForms.Clear();
+        }
+
+        #region Helpers
+        private DesktopTodoForm Open()
+        {
+            var form = new DesktopTodoForm();
+            mForms.Add(form);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void Click(Form form, string item)
+        {
+            Field<BarItem>(form, item).PerformClick();
+        }
+
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>What another context reads back from the window's database.</summary>
+        private static DesktopTodoContext Stored()
+        {
+            return new DesktopTodoContext(new ConfigManager().AppDataPath);
+        }
+
+        /// <summary>Runs act on the first shown modal form, once.</summary>
+        private void Answer(Action<Form> act)
+        {
+            EventHandler handler = null;
+            handler = delegate
+            {
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal);
+                if (form == null) return;
+                Application.Idle -= handler;
+                act(form);
+            };
+            mAnswers.Add(handler);
+            Application.Idle += handler;
+        }
+
+        private void AnswerName(string name)
+        {
+            Answer(f =>
+            {
+                Find<TextEdit>(f, "textEdit_ItemName").Text = name;
+                f.AcceptButton.PerformClick();
+            });
+        }
+
+        /// <summary>Reads the stored settings back from the profile, as the next start does.</summary>
+        private static void ReloadSettings()
+        {
+            var settings = typeof(ConfigManager).Assembly.GetType("desktoptodo.Properties.Settings");
+            ((ApplicationSettingsBase)settings.GetProperty("Default").GetValue(null)).Reload();
+        }
+        #endregion
+
+        [Test]
+        public void FolderAddAndRenameReachTheDatabase()
+        {
+            var form = Open();
+            var nav = Field<NavigationView>(form, "navigationView");
+            nav.FocusedNavigation = nav.NavFolder;
+
+            AnswerName("Work");
+            Click(form, "barButtonItemNavigationAdd");
+            var added = nav.NavList.OfType<FolderNavigation>().Single(n => n.Title == "Work");
+            nav.FocusedNavigation = added;
+            Click(form, "barButtonItemNavigationRename");
+            // The name is typed into the tree's label editor and committed with Enter.
+            var editor = Field<TreeList>(nav, "navigationTreeList").Controls.OfType<TextBox>().Single();
+            editor.Text = "Office";
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(editor, new object[] { new KeyEventArgs(Keys.Enter) });
+
+            using (var db = Stored())
+                CollectionAssert.AreEquivalent(new[] { Folder.None.Name, "Office" }, db.Folders.Select(f => f.Name).ToList());
+        }
+
+        [Test]
+        public void DeletingAFolderMovesItsTasksToNone()
+        {
+            var form = Open();
+            var db = Field<DesktopTodoContext>(form, "mDbContext");
+            var folder = new Folder { Name = "Old" };
+            db.AddFolder(folder);
+            db.SaveChanges();
+            var task = new Task { Title = "kept", Folder = folder.Id };
+            db.AddTask(task);
+            db.SaveChanges();
+            var nav = Field<NavigationView>(form, "navigationView");
+            nav.FocusedNavigation = nav.NavList.OfType<FolderNavigation>().Single(n => n.Folder == folder);
+
+            Answer(f => f.DialogResult = DialogResult.OK);
+            Click(form, "barButtonItemNavigationDelete");
+
+            using (var stored = Stored())
+            {
+                Assert.IsFalse(stored.Folders.Any(f => f.Id == folder.Id));
+                Assert.AreEqual(Folder.None.Id, stored.Tasks.Single(t => t.Id == task.Id).Folder);
+            }
+            Assert.IsFalse(nav.NavList.OfType<FolderNavigation>().Any(n => n.Folder == folder));
+        }
+
+        [Test]
+        public void OptionsAreSavedAndApplied()
+        {
+            var form = Open();
+            bool lines = new ConfigManager().ShowVerticalGridLines;
+
+            Answer(f =>
+            {
+                Find<CheckEdit>(f, "checkEdit_GridVerticalLines").Checked = !lines;
+                Find<CheckEdit>(f, "checkEdit_SyncOnInterval").Checked = true;
+                Find<SimpleButton>(f, "simpleButton_OK").PerformClick();
+            });
+            Click(form, "barButtonItemOptions");
+            ReloadSettings();
+
+            var config = new ConfigManager();
+            Assert.AreEqual(!lines, config.ShowVerticalGridLines);
+            Assert.IsTrue(config.SyncOnInterval);
+            Assert.AreEqual(!lines, Field<TaskView>(form, "taskView").ShowVerticalLines);
+            Assert.IsTrue(Field<System.Windows.Forms.Timer>(form, "timerSync").Enabled);
+
+            config.ShowVerticalGridLines = lines;
+            config.SyncOnInterval = false;
+            config.Save();
+        }
+
+        [Test]
+        public void LastNodeAndExpandStatesComeBackAtTheNextStart()
+        {
+            var config = new ConfigManager();
+            config.CurrentNavigation = "";
+            config.FolderExpanded = true;
+            config.Save();
+            var form = Open();
+            var nav = Field<NavigationView>(form, "navigationView");
+            var tree = Field<TreeList>(nav, "navigationTreeList");
+            var tomorrow = nav.NavList.OfType<DueTomorrowNavigation>().Single();
+            nav.FocusedNavigation = tomorrow;
+            nav.NavFolder.GetView(tree).Expanded = false;
+            form.Close();
+            ReloadSettings();
+
+            form = Open();
+            nav = Field<NavigationView>(form, "navigationView");
+            tree = Field<TreeList>(nav, "navigationTreeList");
+            Assert.AreEqual(tomorrow.Id, nav.FocusedNavigation.Id);
+            Assert.IsFalse(nav.NavFolder.GetView(tree).Expanded);
+            Assert.IsTrue(nav.NavContext.GetView(tree).Expanded);
+        }
+
+        [Test]
+        public void ChoosingANodeShowsItsPathAndCountInTheStatusBar()
+        {
+            var form = Open();
+            var db = Field<DesktopTodoContext>(form, "mDbContext");
+            var folder = new Folder { Name = "Home" };
+            db.AddFolder(folder);
+            db.AddTask(new Task { Title = "a", Folder = folder.Id });
+            db.AddTask(new Task { Title = "b", Folder = folder.Id });
+            db.AddTask(new Task { Title = "elsewhere" });
+            db.SaveChanges();
+            var nav = Field<NavigationView>(form, "navigationView");
+
+            nav.FocusedNavigation = nav.NavList.OfType<FolderNavigation>().Single(n => n.Folder == folder);
+
+            Assert.AreEqual("Folder > Home", Field<BarStaticItem>(form, "barStaticItemNavigation").Caption);
+            StringAssert.StartsWith("Tasks: 2 ", Field<BarStaticItem>(form, "barStaticItemCount").Caption);
+        }
+    }
+}
