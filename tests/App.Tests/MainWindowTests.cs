@@ -175,6 +175,8 @@ namespace App.Tests
             var config = new ConfigManager();
             Assert.AreEqual(!lines, config.ShowVerticalGridLines);
             Assert.IsTrue(config.SyncOnInterval);
+            // A setting nothing assigned keeps its default through the save.
+            Assert.AreEqual("http://api.toodledo.com/2/", config.ServiceUrl);
             Assert.AreEqual(!lines, Field<TaskView>(form, "taskView").ShowVerticalLines);
             Assert.IsTrue(Field<System.Windows.Forms.Timer>(form, "timerSync").Enabled);
 

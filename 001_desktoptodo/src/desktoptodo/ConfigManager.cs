@@ -228,6 +228,10 @@ namespace desktoptodo
 
         public void Save()
         {
+            // Mono's settings provider writes a setting that was never assigned as an empty value,
+            // so each one is assigned its current value before saving.
+            foreach (System.Configuration.SettingsProperty property in mSettings.Properties)
+                mSettings[property.Name] = mSettings[property.Name];
             mSettings.Save();
         }
     }
