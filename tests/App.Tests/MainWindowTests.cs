@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using desktoptodo;
 using desktoptodo.View;
+using DevExpress.LookAndFeel;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
@@ -226,6 +227,36 @@ namespace App.Tests
 
             Assert.AreEqual("Folder > Home", Field<BarStaticItem>(form, "barStaticItemNavigation").Caption);
             StringAssert.StartsWith("Tasks: 2 ", Field<BarStaticItem>(form, "barStaticItemCount").Caption);
+        }
+
+        [Test]
+        public void ChosenSkinComesBackAtTheNextStart()
+        {
+            var form = Open();
+            var skin = Field<BarSubItem>(form, "barSubItemSkins").ItemLinks.Cast<BarItemLink>()
+                .Select(l => l.Item).OfType<BarCheckItem>().Last(i => !i.Checked);
+            skin.PerformClick();
+            form.Close();
+            ReloadSettings();
+            // Program sets its own skin before the window loads the saved one.
+            UserLookAndFeel.Default.SetSkinStyle("Office 2010 Blue");
+
+            Open();
+            Assert.AreEqual(skin.Tag, UserLookAndFeel.Default.SkinName);
+        }
+
+        [Test]
+        public void AnErrorOnTheWindowThreadShowsTheReport()
+        {
+            string shown = null;
+            Func<Control, string> texts = null;
+            texts = c => c.Text + " " + string.Join(" ", c.Controls.Cast<Control>().Select(texts));
+            Answer(f => { shown = texts(f); f.Close(); });
+            var program = typeof(DesktopTodoForm).Assembly.GetType("desktoptodo.Program");
+            program.GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new InvalidOperationException("grid broke")) });
+
+            StringAssert.Contains("grid broke", shown);
         }
     }
 }
