@@ -31,26 +31,6 @@ namespace App.Tests
         private CalendarViewController mController;
         private EventHandler mAnswer;
 
-        private class AppView : IApplicationView
-        {
-            public void ShowNavigationPopupMenu(Navigation navigation) { }
-            public void ShowSimpleMessageBox(string message) { }
-            public void ShowWarningMessageBox(string message, string caption) { }
-            public void ShowErrorMessageBox(string message, string caption) { }
-            public void ShowInfoMessageBox(string message, string caption) { }
-            public void ShowSyncCount(int count) { }
-            public void ShowProgressBar(bool show) { }
-            public void SetAppStatus(string caption) { }
-            public void SetTaskStatus(List<Task> tasks) { }
-            public void SetNoteStatus(List<Note> notes) { }
-            public void SetNavigationStatus(Navigation navigation, List<Navigation> navs) { }
-            public void ShowTaskPreview(Task task) { }
-            public void ShowItemNewPopupMenu() { }
-            public void ShowItemEditPopupMenu() { }
-            public void StartSync() { }
-            public void FinishSync() { }
-        }
-
         [SetUp]
         public void SetUp()
         {

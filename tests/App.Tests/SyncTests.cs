@@ -233,7 +233,7 @@ namespace App.Tests
         {
             private static readonly FieldInfo CurrentSession = typeof(Session).GetField("_currentSession", BindingFlags.NonPublic | BindingFlags.Static);
 
-            public readonly View View = new View();
+            public readonly AppView View = new AppView();
             public readonly DesktopTodoContext Db;
             public readonly DesktopTodoSynchronizer Synchronizer;
             private readonly Session mSession;
@@ -267,29 +267,6 @@ namespace App.Tests
         }
 
         /// <summary>Records what the synchronizer reports to the window.</summary>
-        private class View : IApplicationView
-        {
-            public readonly List<string> Warnings = new List<string>();
-            public int SyncCount = -1;
-            public bool Finished;
-
-            public void ShowWarningMessageBox(string message, string caption) { Warnings.Add(caption + ": " + message); }
-            public void ShowErrorMessageBox(string message, string caption) { Warnings.Add(caption + ": " + message); }
-            public void ShowInfoMessageBox(string message, string caption) { Warnings.Add(caption + ": " + message); }
-            public void ShowSimpleMessageBox(string message) { Warnings.Add(message); }
-            public void ShowSyncCount(int count) { SyncCount = count; }
-            public void FinishSync() { Finished = true; }
-            public void StartSync() { }
-            public void ShowNavigationPopupMenu(Navigation navigation) { }
-            public void ShowProgressBar(bool show) { }
-            public void SetAppStatus(string caption) { }
-            public void SetTaskStatus(List<Task> tasks) { }
-            public void SetNoteStatus(List<Note> notes) { }
-            public void SetNavigationStatus(Navigation navigation, List<Navigation> navs) { }
-            public void ShowTaskPreview(Task task) { }
-            public void ShowItemNewPopupMenu() { }
-            public void ShowItemEditPopupMenu() { }
-        }
         #endregion
     }
 }
