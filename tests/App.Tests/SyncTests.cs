@@ -135,6 +135,14 @@ namespace App.Tests
         }
 
         [Test]
+        public void MissingCredentialsAreReported()
+        {
+            var c = new Client("", "");
+            c.Sync();
+            Assert.That(c.View.Warnings.Single(), Does.StartWith("Username or Password is not defined: "));
+        }
+
+        [Test]
         public void RefusedConnectionIsReported()
         {
             mConfig.ServiceUrl = mConfig.ServiceSslUrl = "http://127.0.0.1:" + FreePort() + "/2/";
