@@ -59,6 +59,7 @@ namespace App.Tests
             var a = new Client("ann", "pw1");
             a.Sync();
             AddData(a);
+            a.Restart();
             Assert.That(a.Synchronizer.SyncCount, Is.GreaterThan(0));
             a.Sync();
             Assert.That(a.View.Warnings, Is.Empty);
@@ -243,7 +244,7 @@ namespace App.Tests
 
             public readonly AppView View = new AppView();
             public readonly DesktopTodoContext Db;
-            public readonly DesktopTodoSynchronizer Synchronizer;
+            public DesktopTodoSynchronizer Synchronizer;
             private readonly Session mSession;
 
             public Client(string user, string password)
@@ -260,6 +261,15 @@ namespace App.Tests
                 MigrationsContextFactory.DATA_PATH = dir;
                 Db = new DesktopTodoContext(dir);
                 Db.InitData();
+                Synchronizer = new DesktopTodoSynchronizer(View, new TagManager()) { DbContext = Db };
+                Synchronizer.LoadSyncList();
+            }
+
+            /// <summary>The next start: pending changes reach a new synchronizer through the session.</summary>
+            public void Restart()
+            {
+                Synchronizer.SaveSyncList();
+                CurrentSession.SetValue(null, mSession);
                 Synchronizer = new DesktopTodoSynchronizer(View, new TagManager()) { DbContext = Db };
                 Synchronizer.LoadSyncList();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Galvonix.DesktopTodo.Model;
 
@@ -73,6 +74,22 @@ namespace Galvonix.DesktopTodo.Sync
 		public override int NewCount
 		{
 			get { return mNewObjects.Count + mNewSubtask.Count; }
+		}
+
+		/// <summary>
+		/// Pending subtasks are stored with the new tasks, and LoadNewIds sorts them back into
+		/// their own list, so they still follow their parents after a restart.
+		/// </summary>
+		public new string GetNewIds()
+		{
+			return string.Join(",", mNewObjects.Concat(mNewSubtask).Select(x => x.Id));
+		}
+
+		public new void LoadNewIds(string newIdsString, List<Task> items)
+		{
+			base.LoadNewIds(newIdsString, items);
+			mNewSubtask = mNewObjects.FindAll(x => x.Parent != Task.None.Id);
+			mNewObjects.RemoveAll(x => x.Parent != Task.None.Id);
 		}
 
 		/// <summary>
