@@ -246,8 +246,11 @@ namespace App.Tests
         }
 
         [Test]
-        public void AnErrorOnTheWindowThreadShowsTheReport()
+        public void AnErrorOnTheWindowThreadShowsTheReportAndEndsTheProgram()
         {
+            // Even a sync round that the error cut short does not keep the window open.
+            var form = Open();
+            form.GetType().GetField("mSyncing", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
             string shown = null;
             Func<Control, string> texts = null;
             texts = c => c.Text + " " + string.Join(" ", c.Controls.Cast<Control>().Select(texts));
@@ -257,6 +260,7 @@ namespace App.Tests
                 .Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new InvalidOperationException("grid broke")) });
 
             StringAssert.Contains("grid broke", shown);
+            Assert.IsFalse(form.Visible);
         }
     }
 }

@@ -129,7 +129,8 @@ namespace desktoptodo
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (mSyncing || (mConfig.SyncOnExit && !mCloseAfterSync))
+            // Application.Exit, after the crash report, ends the program without waiting.
+            if (e.CloseReason != CloseReason.ApplicationExitCall && (mSyncing || (mConfig.SyncOnExit && !mCloseAfterSync)))
             {
                 e.Cancel = true;
                 mCloseAfterSync = true;
@@ -197,6 +198,7 @@ namespace desktoptodo
         private void ReloadViews()
         {
             mTaskController.ReloadData();
+            mNotesController.ReloadData();
             mNavigationController.ReloadData();
             mNavigationController.LoadCurrentNavigation();
         }
@@ -327,12 +329,13 @@ namespace desktoptodo
         #region IApplicationView
 
         /// <summary>
-        /// Add works on the roots and their items; only items can be renamed or deleted.
+        /// Add works on the roots and their items; only folders and contexts can be renamed or
+        /// deleted.
         /// </summary>
         public void ShowNavigationPopupMenu(Navigation navigation)
         {
-            barButtonItemNavigationRename.Enabled = navigation.ParentId != null;
-            barButtonItemNavigationDelete.Enabled = navigation.ParentId != null;
+            barButtonItemNavigationRename.Enabled = navigation is FolderNavigation || navigation is ContextNavigation;
+            barButtonItemNavigationDelete.Enabled = barButtonItemNavigationRename.Enabled;
             popupMenuNavigation.ShowPopup(Control.MousePosition);
         }
 

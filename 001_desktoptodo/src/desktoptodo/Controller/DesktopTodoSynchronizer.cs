@@ -470,7 +470,7 @@ namespace desktoptodo.Controller
         {
             _applicationView.SetAppStatus("Syncing Folders");
             // The first argument tells the synchronizer whether the server has folder edits newer
-            // than the last seen ones; tasks are passed along with folders.
+            // than the last seen ones; tasks and notes are passed along with folders.
             _folderSynchronizer.Sync(_accountInfo.LastEditFolder > _session.LastEditFolder, _dbContext.Folders.ToList(), _dbContext.Tasks.ToList(), _dbContext.Notes.ToList());
         }
 

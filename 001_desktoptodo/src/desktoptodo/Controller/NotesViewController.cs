@@ -34,6 +34,11 @@ namespace desktoptodo.Controller
 			dbContext.FolderAdded += new EventHandler<FolderEventArgs>(OnFolderAdded);
 			dbContext.FolderDeleted += new EventHandler<FolderEventArgs>(OnRemoveFolder);
 
+			ReloadData();
+		}
+
+		public void ReloadData()
+		{
 			LoadFolders();
 		}
 

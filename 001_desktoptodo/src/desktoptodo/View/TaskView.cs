@@ -332,7 +332,7 @@ namespace desktoptodo.View
 
             Task task = parentView.GetRow(e.RowHandle) as Task;
 
-            // Completed and Tags changes raise their own events. Every other inline edit raises
+            // Completed and Tag changes raise their own events. Every other inline edit raises
             // TaskEdited.
             if (e.Column == parentView.Columns["Completed"])
             {

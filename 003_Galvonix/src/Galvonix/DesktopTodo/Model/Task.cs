@@ -441,7 +441,8 @@ namespace Galvonix.DesktopTodo.Model
         }
 
         /// <summary>
-        /// Starts at default(DateTime); Completed is false only while this date equals UnixEpoch.
+        /// The constructor sets it to UnixEpoch; Completed is false only while this date equals
+        /// UnixEpoch.
         /// </summary>
         private DateTime _completionDate = new DateTime();
         [JsonProperty(PropertyName = "completed")]
