@@ -14,9 +14,6 @@ namespace desktoptodo
     /// </summary>
     public partial class MultiEditDialog : XtraForm
     {
-        // The codes the model stores for the names in the repeat combo, in the same order.
-        private static readonly string[] REPEAT_CODES = { "", "rd", "rw", "r2w", "rm", "r2m", "ry" };
-
         private List<Folder> mFolders;
         private List<Context> mContexts;
         private List<Task> mParentTasks;
@@ -75,7 +72,7 @@ namespace desktoptodo
                 AddValue(values, "Reminder", chkReminder.Checked, (int)spnReminder.Value);
                 // Repeat after the due date, whose value its setter reads; Completed last, since
                 // completing a repeating task reads the other fields.
-                AddValue(values, "Repeat", chkRepeat.Checked && cbRepeat.SelectedIndex >= 0, cbRepeat.SelectedIndex >= 0 ? REPEAT_CODES[cbRepeat.SelectedIndex] : "");
+                AddValue(values, "Repeat", chkRepeat.Checked && cbRepeat.SelectedIndex >= 0, cbRepeat.SelectedIndex >= 0 ? TaskUtil.RepeatCodes[cbRepeat.SelectedIndex] : "");
                 AddValue(values, "Completed", chkCompleted.Checked, chkCompletedValue.Checked);
 
                 return values;

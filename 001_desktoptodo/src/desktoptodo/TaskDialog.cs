@@ -16,9 +16,6 @@ namespace desktoptodo
     /// </summary>
     public partial class TaskDialog : XtraForm
     {
-        // The codes the model stores for the names in the repeat combo, in the same order.
-        private static readonly string[] REPEAT_CODES = { "", "rd", "rw", "r2w", "rm", "r2m", "ry" };
-
         private List<Folder> mFolders;
         private List<Context> mContexts;
         private List<Task> mParentTasks;
@@ -65,7 +62,7 @@ namespace desktoptodo
                 dteDue.Date = value.DueDate;
                 dteDue.Time = value.DueTime;
                 spnReminder.Value = value.Reminder;
-                cbRepeat.SelectedIndex = Array.IndexOf(REPEAT_CODES, value.Repeat);
+                cbRepeat.SelectedIndex = Array.IndexOf(TaskUtil.RepeatCodes, value.Repeat);
                 chkCompleted.Checked = value.Completed;
                 memoNote.Text = value.Note;
             }
@@ -102,7 +99,7 @@ namespace desktoptodo
             mTask.DueTime = dteDue.Time;
             mTask.Reminder = (int)spnReminder.Value;
             // Repeat comes after the due date, since its setter reads it.
-            if (cbRepeat.SelectedIndex >= 0) mTask.Repeat = REPEAT_CODES[cbRepeat.SelectedIndex];
+            if (cbRepeat.SelectedIndex >= 0) mTask.Repeat = TaskUtil.RepeatCodes[cbRepeat.SelectedIndex];
             mTask.Note = memoNote.Text;
 
             // A task not yet in the context is new: AddTask counts it to its parent later.

@@ -6,6 +6,12 @@ namespace desktoptodo.Controller
     public class TaskUtil
     {
         /// <summary>
+        /// The codes the model stores for the names in the dialogs' repeat combos (None, Daily,
+        /// Weekly, Biweekly, Monthly, Bimonthly, Yearly), in the same order.
+        /// </summary>
+        public static readonly string[] RepeatCodes = { "", "rd", "rw", "r2w", "rm", "r2m", "ry" };
+
+        /// <summary>
         /// Keeps a completed copy as history and moves the original repeating task to its next due
         /// date. The original's id stays with the repeat.
         /// </summary>
