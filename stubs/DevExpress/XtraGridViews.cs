@@ -1010,6 +1010,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             try
             {
                 CloseEditor();
+                mRebuilding = true;
                 Grid.RowCount = 0;
                 Grid.Columns.Clear();
                 mGridColumns.Clear();
@@ -1046,6 +1047,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             finally
             {
                 mApplying = false;
+                mRebuilding = false;
             }
         }
 

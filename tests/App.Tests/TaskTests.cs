@@ -177,6 +177,10 @@ namespace App.Tests
             Assert.AreEqual(new[] { "child" }, Rows((GridView)Grid.GetDetailView(0, 0)));
             mController.LoadData(new Navigation { Id = "Folder" });
             CollectionAssert.AreEquivalent(new[] { "parent", "elsewhere" }, Rows(Grid));
+            // A reload while a later row is focused keeps the rows.
+            Grid.FocusedRowHandle = 1;
+            mController.Refresh();
+            CollectionAssert.AreEquivalent(new[] { "parent", "elsewhere" }, Rows(Grid));
         }
 
         [Test]
