@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using desktoptodo;
 using desktoptodo.View;
 using Galvonix.DesktopTodo.Model;
@@ -16,6 +17,7 @@ namespace App.Tests
         public List<Note> Notes;
         public Task Preview;
         public int SyncCount = -1;
+        public int CompletedCount = -1;
         public bool Finished;
 
         public void ShowWarningMessageBox(string message, string caption) { Warnings.Add(caption + ": " + message); }
@@ -28,7 +30,7 @@ namespace App.Tests
         public void ShowNavigationPopupMenu(Navigation navigation) { }
         public void ShowProgressBar(bool show) { }
         public void SetAppStatus(string caption) { }
-        public void SetTaskStatus(List<Task> tasks) { }
+        public void SetTaskStatus(List<Task> tasks) { CompletedCount = tasks.Count(t => t.Completed); }
         public void SetNoteStatus(List<Note> notes) { Notes = notes; }
         public void SetNavigationStatus(Navigation navigation, List<Navigation> navs) { }
         public void ShowTaskPreview(Task task) { Preview = task; }

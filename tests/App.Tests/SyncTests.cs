@@ -57,7 +57,15 @@ namespace App.Tests
         public void LocalAddsEditsAndDeletesReachTheServer()
         {
             var a = new Client("ann", "pw1");
+            // What was made before the first sign-in is discarded, a subtask included.
+            var early = new Task { Title = "Early" };
+            a.Db.AddTask(early);
+            a.Db.SaveChanges();
+            a.Db.AddTask(new Task { Title = "Early sub", Parent = early.Id });
+            a.Db.SaveChanges();
             a.Sync();
+            Assert.That(a.View.Warnings, Is.Empty);
+            Assert.That(a.Synchronizer.SyncCount, Is.EqualTo(0));
             AddData(a);
             a.Restart();
             Assert.That(a.Synchronizer.SyncCount, Is.GreaterThan(0));

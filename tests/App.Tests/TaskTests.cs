@@ -9,6 +9,7 @@ using desktoptodo;
 using desktoptodo.Controller;
 using desktoptodo.View;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;
 using Galvonix.DesktopTodo.DataAccess;
 using Galvonix.DesktopTodo.Model;
@@ -155,6 +156,11 @@ namespace App.Tests
             Table.SelectAll();
         }
 
+        private static void Press(Control control, Keys key)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(key) });
+        }
+
         private void ClickHeader(string fieldName)
         {
             int index = Table.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == Grid.Columns[fieldName]).Index;
@@ -168,13 +174,19 @@ namespace App.Tests
         {
             Task parent = Add("parent");
             Add("child", parent.Id);
-            mDb.AddTask(new Task { Title = "elsewhere" });
+            mDb.AddTask(new Task { Title = "elsewhere", Tag = "homework, errand" });
             mDb.SaveChanges();
 
             mController.LoadData(mNav);
 
             Assert.AreEqual(new[] { "parent" }, Rows(Grid));
             Assert.AreEqual(new[] { "child" }, Rows((GridView)Grid.GetDetailView(0, 0)));
+            // Tag nodes match whole tags.
+            var tags = new Navigation { Id = "Tag" };
+            mController.LoadData(new TagNavigation("errand", tags));
+            Assert.AreEqual(new[] { "elsewhere" }, Rows(Grid));
+            mController.LoadData(new TagNavigation("home", tags));
+            Assert.AreEqual(0, Grid.DataRowCount);
             mController.LoadData(new Navigation { Id = "Folder" });
             CollectionAssert.AreEquivalent(new[] { "parent", "elsewhere" }, Rows(Grid));
             // A reload while a later row is focused keeps the rows.
@@ -274,11 +286,26 @@ namespace App.Tests
             Grid.SetFocusedValue("Low");
             Grid.FocusedColumn = Grid.Columns["Tag"];
             Grid.SetFocusedValue("errand");
+            // The date popup saves the date it was accepted with.
+            Grid.FocusedColumn = Grid.Columns["DueDateTime"];
+            Press(Table, Keys.F4);
+            Form popup = Application.OpenForms.Cast<Form>().Last();
+            popup.Controls[0].Controls.OfType<DateTimeEdit>().Single().Date = DateTime.Today.AddDays(14);
+            Press(popup, Keys.Enter);
 
             Task stored = Stored().Single();
             Assert.AreEqual(2, stored.Priority);
             Assert.AreEqual("errand", stored.Tag);
+            Assert.AreEqual(DateTime.Today.AddDays(14), stored.DueDate);
             CollectionAssert.Contains(mTags.Tags, "errand");
+
+            // Every repeat the grid offers is stored as a code.
+            Grid.FocusedColumn = Grid.Columns["Repeat"];
+            foreach (string repeat in ((RepositoryItemComboBox)Grid.FocusedColumn.ColumnEdit).Items)
+            {
+                Grid.SetFocusedValue(repeat);
+                CollectionAssert.Contains(TaskUtil.RepeatCodes, Stored().Single().Repeat, repeat);
+            }
         }
 
         [Test]
@@ -300,6 +327,7 @@ namespace App.Tests
             Assert.IsTrue(copy.Completed);
             Assert.AreEqual("", copy.Repeat);
             Assert.AreEqual(DateTime.Today, copy.DueDate);
+            Assert.AreEqual(1, mApp.CompletedCount);
         }
 
         [Test]

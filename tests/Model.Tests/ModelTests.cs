@@ -48,8 +48,8 @@ namespace Model.Tests
 
             task.Repeat = "None";
             Assert.AreEqual("", task.Repeat);
-            task.Repeat = "Semiannually";
-            Assert.AreEqual("Semiannually", task.Repeat);
+            task.Repeat = "Quarterly";
+            Assert.AreEqual("Quarterly", task.Repeat);
         }
 
         [Test]

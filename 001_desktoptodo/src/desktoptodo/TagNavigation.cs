@@ -30,9 +30,9 @@ namespace desktoptodo
 
         public override List<Task> GetTasks(List<Task> tasks)
         {
-            // Substring match, so a task whose Tag merely contains this tag is also listed; a null
-            // task Tag throws.
-            return tasks.FindAll(e => { return e.Tag.Contains(Tag); });
+            // Whole tags: the task's Tag is split on commas and each is trimmed; a null task Tag
+            // throws.
+            return tasks.FindAll(e => { return e.Tag.Split(',').Any(t => t.Trim() == Tag); });
         }
     }
 }

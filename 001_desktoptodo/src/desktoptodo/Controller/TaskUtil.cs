@@ -24,8 +24,6 @@ namespace desktoptodo.Controller
             newTask.Repeat = "";
             newTask.Reminder = 0;
             
-            dbContext.AddTask(newTask);
-            
             // this is the repeated task and thus keep the task id
             task.Completed = false;
             
@@ -57,6 +55,9 @@ namespace desktoptodo.Controller
                 default: // if has no repeat
                     break;
             }
+
+            // Added last: its addition reloads the list and counts, which then see the original moved.
+            dbContext.AddTask(newTask);
 
             // One save stores both the new copy and the changed original.
             dbContext.SaveChanges();

@@ -505,8 +505,8 @@ namespace desktoptodo.View
         }
 
         /// <summary>
-        /// Writes the picker's date and time straight onto the Task. The column value itself is
-        /// derived, so nothing else is read back from the editor.
+        /// Writes the picker's date and time straight onto the Task, then raises TaskEdited. The
+        /// column value itself is derived, so nothing else is read back from the editor.
         /// </summary>
         void OnResultValueNeeded(object sender, DevExpress.XtraEditors.Controls.QueryResultValueEventArgs e)
         {
@@ -524,6 +524,11 @@ namespace desktoptodo.View
             {
                 task.DueDate = dateTimeControl1.Date;
                 task.DueTime = dateTimeControl1.Time;
+            }
+
+            if (TaskEdited != null)
+            {
+                TaskEdited(this, new TaskEventArgs() { Task = task });
             }
         }
 
@@ -551,20 +556,13 @@ namespace desktoptodo.View
         }
 
         /// <summary>
-        /// Raises TaskEdited only when the close is not cancelled, then marks the row modified so
-        /// the grid commits the change.
+        /// Marks the row modified when the close is not cancelled, so the grid commits the change.
         /// </summary>
         void OnQueryCloseUp(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (e.Cancel == false)
             {
                 GridView masterView = gridControl1.FocusedView as GridView;
-                Task task = masterView.GetFocusedRow() as Task;
-
-                if (TaskEdited != null)
-                {
-                    TaskEdited(this, new TaskEventArgs() { Task = task });
-                }
 
                 masterView.SetFocusedRowModified();
             }
@@ -899,7 +897,7 @@ namespace desktoptodo.View
                 "Weekly",
                 "Biweekly",
                 "Monthly",
-                "Semiannually",
+                "Bimonthly",
                 "Yearly"});
             this.repComboRepeat.Name = "repComboRepeat";
             // 

@@ -160,7 +160,7 @@ namespace Galvonix.DesktopTodo.Sync
             get { return NewCount + DeletedCount + DirtyCount; }
         }
 
-        public void Clear()
+        public virtual void Clear()
         {
             mNewObjects.Clear();
             mDeletedIds.Clear();
@@ -196,7 +196,7 @@ namespace Galvonix.DesktopTodo.Sync
             mDeletedIds.Add(o.Id);
         }
 
-        public string GetNewIds()
+        public virtual string GetNewIds()
         {
             string delimiter = ",";
             // Ids are joined with commas so they can be stored and read back by the Load methods.
@@ -214,7 +214,7 @@ namespace Galvonix.DesktopTodo.Sync
             return string.Join(delimiter, mDirtyObjects.Cast<DesktopTodoObject>().Select(c => c.Id));
         }
 
-        public void LoadNewIds(string newIdsString, List<T> items)
+        public virtual void LoadNewIds(string newIdsString, List<T> items)
         {
             string[] newIds = newIdsString.Split(',');
 

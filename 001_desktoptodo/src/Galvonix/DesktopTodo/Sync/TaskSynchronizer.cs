@@ -80,12 +80,12 @@ namespace Galvonix.DesktopTodo.Sync
 		/// Pending subtasks are stored with the new tasks, and LoadNewIds sorts them back into
 		/// their own list, so they still follow their parents after a restart.
 		/// </summary>
-		public new string GetNewIds()
+		public override string GetNewIds()
 		{
 			return string.Join(",", mNewObjects.Concat(mNewSubtask).Select(x => x.Id));
 		}
 
-		public new void LoadNewIds(string newIdsString, List<Task> items)
+		public override void LoadNewIds(string newIdsString, List<Task> items)
 		{
 			base.LoadNewIds(newIdsString, items);
 			mNewSubtask = mNewObjects.FindAll(x => x.Parent != Task.None.Id);
@@ -105,6 +105,12 @@ namespace Galvonix.DesktopTodo.Sync
 			}
 
 			base.RegisterNew(task);
+		}
+
+		public override void Clear()
+		{
+			base.Clear();
+			mNewSubtask.Clear();
 		}
 
 		/// <summary>

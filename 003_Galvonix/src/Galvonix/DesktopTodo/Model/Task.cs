@@ -469,6 +469,7 @@ namespace Galvonix.DesktopTodo.Model
             { "weekly", "rw" },
             { "biweekly", "r2w" },
             { "monthly", "rm" },
+            { "bimonthly", "r2m" },
             { "yearly", "ry" },
         };
 		
