@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -22,9 +21,8 @@ namespace App.Tests
     /// database and profile per test. The task dialog is answered from Application.Idle.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class CalendarTests
+    public class CalendarTests : Profile
     {
-        private string mDir;
         private DesktopTodoContext mDb;
         private Form mForm;
         private CalendarView mView;
@@ -34,12 +32,7 @@ namespace App.Tests
         [SetUp]
         public void SetUp()
         {
-            mDir = Path.Combine(Path.GetTempPath(), "calendar-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(mDir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mDir);
-            MigrationsContextFactory.DATA_PATH = mDir;
-            mDb = new DesktopTodoContext(mDir);
-            mDb.InitData();
+            mDb = NewDatabase(mDir);
 
             mForm = new Form { Width = 900, Height = 600 };
             mView = new CalendarView { Dock = DockStyle.Fill };

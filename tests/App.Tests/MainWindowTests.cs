@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -24,20 +23,10 @@ namespace App.Tests
     /// and database per test. Modal dialogs are answered from Application.Idle.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class MainWindowTests
+    public class MainWindowTests : Profile
     {
-        private string mDir;
         private readonly List<Form> mForms = new List<Form>();
         private readonly List<EventHandler> mAnswers = new List<EventHandler>();
-
-        [SetUp]
-        public void SetUp()
-        {
-            mDir = Path.Combine(Path.GetTempPath(), "window-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(mDir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mDir);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", mDir);
-        }
 
         [TearDown]
         public void TearDown()
@@ -134,7 +123,7 @@ namespace App.Tests
         }
 
         [Test]
-        public void DeletingAFolderMovesItsTasksToNone()
+        public void DeletingAFolderMovesItsTasksAndNotesToNone()
         {
             var form = Open();
             var db = Field<DesktopTodoContext>(form, "mDbContext");
@@ -143,6 +132,7 @@ namespace App.Tests
             db.SaveChanges();
             var task = new Task { Title = "kept", Folder = folder.Id };
             db.AddTask(task);
+            db.AddNote(new Note { Title = "kept", Folder = folder.Id });
             db.SaveChanges();
             var nav = Field<NavigationView>(form, "navigationView");
             nav.FocusedNavigation = nav.NavList.OfType<FolderNavigation>().Single(n => n.Folder == folder);
@@ -154,6 +144,7 @@ namespace App.Tests
             {
                 Assert.IsFalse(stored.Folders.Any(f => f.Id == folder.Id));
                 Assert.AreEqual(Folder.None.Id, stored.Tasks.Single(t => t.Id == task.Id).Folder);
+                Assert.AreEqual(Folder.None.Id, stored.Notes.Single().Folder);
             }
             Assert.IsFalse(nav.NavList.OfType<FolderNavigation>().Any(n => n.Folder == folder));
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -21,9 +20,8 @@ namespace App.Tests
     /// and profile per test.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class NotesTests
+    public class NotesTests : Profile
     {
-        private string mDir;
         private DesktopTodoContext mDb;
         private Folder mWork;
         private Folder mHome;
@@ -37,12 +35,7 @@ namespace App.Tests
         [SetUp]
         public void SetUp()
         {
-            mDir = Path.Combine(Path.GetTempPath(), "notes-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(mDir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mDir);
-            MigrationsContextFactory.DATA_PATH = mDir;
-            mDb = new DesktopTodoContext(mDir);
-            mDb.InitData();
+            mDb = NewDatabase(mDir);
             mWork = new Folder { Name = "Work" };
             mHome = new Folder { Name = "Home" };
             mDb.AddFolder(mWork);

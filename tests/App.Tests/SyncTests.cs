@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -136,11 +135,16 @@ namespace App.Tests
         }
 
         [Test]
-        public void WrongPasswordIsReported()
+        public void WrongPasswordAndRefusedConnectionAreReported()
         {
             var c = new Client("cat", "wrong");
             c.Sync();
             Assert.That(c.View.Warnings, Is.EqualTo(new[] { "Error on Getting User Id: Invalid username or password" }));
+
+            mConfig.ServiceUrl = mConfig.ServiceSslUrl = "http://127.0.0.1:" + FreePort() + "/2/";
+            c = new Client("cat", "pw3");
+            c.Sync();
+            Assert.That(c.View.Warnings.Single(), Does.StartWith("Error on Getting User Id: "));
         }
 
         [Test]
@@ -149,15 +153,6 @@ namespace App.Tests
             var c = new Client("", "");
             c.Sync();
             Assert.That(c.View.Warnings.Single(), Does.StartWith("Username or Password is not defined: "));
-        }
-
-        [Test]
-        public void RefusedConnectionIsReported()
-        {
-            mConfig.ServiceUrl = mConfig.ServiceSslUrl = "http://127.0.0.1:" + FreePort() + "/2/";
-            var c = new Client("cat", "pw3");
-            c.Sync();
-            Assert.That(c.View.Warnings.Single(), Does.StartWith("Error on Getting User Id: "));
         }
 
         /// <summary>
@@ -264,11 +259,7 @@ namespace App.Tests
                 new ConfigManager().LoadSession(mSession);
                 mSession.Account = new Account { UserName = user, Password = password, UserId = "" };
 
-                string dir = Path.Combine(Path.GetTempPath(), "sync-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                MigrationsContextFactory.DATA_PATH = dir;
-                Db = new DesktopTodoContext(dir);
-                Db.InitData();
+                Db = Profile.NewDatabase(Profile.NewFolder());
                 Synchronizer = new DesktopTodoSynchronizer(View, new TagManager()) { DbContext = Db };
                 Synchronizer.LoadSyncList();
             }
@@ -291,8 +282,6 @@ namespace App.Tests
                 Pump(() => View.Finished);
             }
         }
-
-        /// <summary>Records what the synchronizer reports to the window.</summary>
         #endregion
     }
 }

@@ -23,9 +23,8 @@ namespace App.Tests
     /// and profile per test. Modal dialogs are answered from Application.Idle.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class TaskTests
+    public class TaskTests : Profile
     {
-        private string mDir;
         private DesktopTodoContext mDb;
         private Folder mFolder;
         private Navigation mNav;
@@ -39,13 +38,7 @@ namespace App.Tests
         [SetUp]
         public void SetUp()
         {
-            mDir = Path.Combine(Path.GetTempPath(), "tasks-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(mDir);
-            // The profile (grid layouts) and the database both live in the test's folder.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", mDir);
-            MigrationsContextFactory.DATA_PATH = mDir;
-            mDb = new DesktopTodoContext(mDir);
-            mDb.InitData();
+            mDb = NewDatabase(mDir);
             mFolder = new Folder { Name = "Work" };
             mDb.AddFolder(mFolder);
             mDb.SaveChanges();

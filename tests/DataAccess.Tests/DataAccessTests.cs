@@ -62,31 +62,6 @@ namespace DataAccess.Tests
         }
 
         [Test]
-        public void DeleteFolderMovesItsTasksAndNotesToNone()
-        {
-            Folder deleted = null;
-            using (var db = Open())
-            {
-                var folder = new Folder { Name = "Work" };
-                db.AddFolder(folder);
-                db.AddTask(new Task { Title = "Report", Folder = folder.Id });
-                db.AddNote(new Note { Title = "Minutes", Folder = folder.Id });
-                db.SaveChanges();
-
-                db.FolderDeleted += (s, e) => deleted = e.Folder;
-                db.DeleteFolder(folder);
-                Assert.That(deleted, Is.SameAs(folder));
-            }
-
-            using (var db = Open())
-            {
-                Assert.That(db.Folders.Select(x => x.Id).ToList(), Is.EqualTo(new[] { Folder.None.Id }));
-                Assert.That(db.Tasks.Single().Folder, Is.EqualTo(Folder.None.Id));
-                Assert.That(db.Notes.Single().Folder, Is.EqualTo(Folder.None.Id));
-            }
-        }
-
-        [Test]
         public void AddingSubtasksCountsThemAndDeletingTheParentRemovesThem()
         {
             var parent = new Task { Title = "Trip" };
