@@ -43,10 +43,8 @@ namespace DevExpress.Skins
 
         private static readonly List<string> sBonusSkins = new List<string>();
 
-        /// <summary>Whether form borders follow the skin; stored only.</summary>
-        public static bool FormSkinsEnabled { get; private set; }
-
-        public static void EnableFormSkins() => FormSkinsEnabled = true;
+        /// <summary>Form borders stay native, so there is nothing to enable.</summary>
+        public static void EnableFormSkins() { }
 
         /// <summary>Vista is never the system here, so this is EnableFormSkins.</summary>
         public static void EnableFormSkinsIfNotVista() => EnableFormSkins();

@@ -17,8 +17,6 @@ namespace DevExpress.Utils
 
     public enum VertAlignment { Default, Top, Center, Bottom }
 
-    public enum HorzAlignment { Default, Near, Center, Far }
-
     public class KeyShortcut
     {
         public KeyShortcut(Keys key) { Key = key; }
@@ -72,7 +70,6 @@ namespace DevExpress.Utils
     public class TextOptions
     {
         public VertAlignment VAlignment { get; set; }
-        public HorzAlignment HAlignment { get; set; }
     }
 
     /// <summary>
@@ -128,7 +125,6 @@ namespace DevExpress.Utils
             Options.UseTextOptions = source.Options.UseTextOptions;
             Options.HighPriority = source.Options.HighPriority;
             TextOptions.VAlignment = source.TextOptions.VAlignment;
-            TextOptions.HAlignment = source.TextOptions.HAlignment;
             OnChanged();
         }
 
@@ -179,14 +175,10 @@ namespace DevExpress.Utils
         }
     }
 
-    /// <summary>
-    /// The images of an ImageCollection with their key names; a key may be named before its image
-    /// is loaded.
-    /// </summary>
+    /// <summary>The images of an ImageCollection; the designer's key names are not kept.</summary>
     public class ImageCollectionImages
     {
         private readonly List<Image> mImages = new List<Image>();
-        private readonly Dictionary<int, string> mKeys = new Dictionary<int, string>();
 
         internal event EventHandler Changed;
 
@@ -206,9 +198,7 @@ namespace DevExpress.Utils
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void SetKeyName(int index, string name) => mKeys[index] = name;
-
-        public string GetKeyName(int index) => mKeys.TryGetValue(index, out var name) ? name : "";
+        public void SetKeyName(int index, string name) { }
     }
 
     public class ImageCollection : Component, ISupportInitialize
@@ -229,8 +219,6 @@ namespace DevExpress.Utils
 
         public ImageCollectionImages Images => mImages;
 
-        public Size ImageSize { get; set; } = new Size(16, 16);
-
         /// <summary>Loads the images a designer resource holds; null leaves the collection empty.</summary>
         public ImageCollectionStreamer ImageStream
         {
@@ -249,7 +237,7 @@ namespace DevExpress.Utils
         {
             if (mImageList == null)
             {
-                mImageList = new ImageList { ImageSize = ImageSize, ColorDepth = ColorDepth.Depth32Bit };
+                mImageList = new ImageList { ImageSize = new Size(16, 16), ColorDepth = ColorDepth.Depth32Bit };
                 for (int i = 0; i < mImages.Count; i++) mImageList.Images.Add(mImages[i]);
             }
             return mImageList;

@@ -17,8 +17,6 @@ namespace DevExpress.XtraBars
 
     public enum BarDockStyle { None, Top, Bottom, Left, Right }
 
-    public enum BarItemVisibility { Always, Never }
-
     public class BarShortcut
     {
         public BarShortcut(Keys key) { Key = key; }
@@ -28,15 +26,12 @@ namespace DevExpress.XtraBars
 
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link)
+        public ItemClickEventArgs(BarItem item)
         {
             Item = item;
-            Link = link;
         }
 
         public BarItem Item { get; private set; }
-
-        public BarItemLink Link { get; private set; }
     }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
@@ -410,9 +405,6 @@ namespace DevExpress.XtraBars
 
         public BarItemLinkCollection ItemLinks => mItemLinks;
 
-        public BarItemLink AddItem(BarItem item) => mItemLinks.Add(item);
-
-        public void AddItems(BarItem[] items) => mItemLinks.AddRange(items);
 
         /// <summary>The strip this bar shows as, made when first needed.</summary>
         internal ToolStrip Strip
@@ -470,9 +462,6 @@ namespace DevExpress.XtraBars
         private readonly List<BarItemLink> mLinks = new List<BarItemLink>();
         private string mCaption;
         private bool mEnabled = true;
-        private BarItemVisibility mVisibility = BarItemVisibility.Always;
-        private Image mGlyph;
-        private string mHint;
 
         public string Name { get; set; }
 
@@ -492,24 +481,6 @@ namespace DevExpress.XtraBars
             set { mEnabled = value; Update(); }
         }
 
-        public BarItemVisibility Visibility
-        {
-            get => mVisibility;
-            set { mVisibility = value; Update(); }
-        }
-
-        public Image Glyph
-        {
-            get => mGlyph;
-            set { mGlyph = value; Update(); }
-        }
-
-        public string Hint
-        {
-            get => mHint;
-            set { mHint = value; Update(); }
-        }
-
         /// <summary>The key that runs the item from its menu.</summary>
         public BarShortcut ItemShortcut { get; set; }
 
@@ -518,18 +489,18 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler ItemClick;
 
-        public void PerformClick() => OnClick(null);
+        public void PerformClick() => OnClick();
 
         internal void AddLink(BarItemLink link) => mLinks.Add(link);
 
         internal void RemoveLink(BarItemLink link) => mLinks.Remove(link);
 
-        protected virtual void OnClick(BarItemLink link) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
+        protected virtual void OnClick() => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
 
         internal ToolStripItem CreateToolItem(BarItemLink link, bool inMenu)
         {
             var toolItem = CreateToolItem(inMenu);
-            toolItem.Click += (s, e) => OnClick(link);
+            toolItem.Click += (s, e) => OnClick();
             var menuItem = toolItem as ToolStripMenuItem;
             if (menuItem != null && ItemShortcut != null) menuItem.ShortcutKeys = ItemShortcut.Key;
             Apply(toolItem);
@@ -543,9 +514,6 @@ namespace DevExpress.XtraBars
         {
             toolItem.Text = mCaption;
             toolItem.Enabled = mEnabled;
-            toolItem.Visible = mVisibility == BarItemVisibility.Always;
-            toolItem.Image = mGlyph;
-            toolItem.ToolTipText = mHint;
         }
 
         protected void Update()
@@ -589,16 +557,16 @@ namespace DevExpress.XtraBars
                 if (mChecked == value) return;
                 mChecked = value;
                 Update();
-                CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
+                CheckedChanged?.Invoke(this, new ItemClickEventArgs(this));
             }
         }
 
         public event ItemClickEventHandler CheckedChanged;
 
-        protected override void OnClick(BarItemLink link)
+        protected override void OnClick()
         {
             Checked = !Checked;
-            base.OnClick(link);
+            base.OnClick();
         }
 
         protected override void Apply(ToolStripItem toolItem)
@@ -638,8 +606,6 @@ namespace DevExpress.XtraBars
 
         public BarItemLink AddItem(BarItem item) => mItemLinks.Add(item);
 
-        public void AddItems(BarItem[] items) => mItemLinks.AddRange(items);
-
         public void RemoveLink(BarItemLink link) => mItemLinks.Remove(link);
 
         protected override ToolStripItem CreateToolItem(bool inMenu)
@@ -672,20 +638,12 @@ namespace DevExpress.XtraBars
 
         public PopupMenu(BarManager manager) : this()
         {
-            Manager = manager;
         }
-
-        public BarManager Manager { get; set; }
 
         public BarItemLinkCollection ItemLinks => mItemLinks;
 
-        public BarItemLink AddItem(BarItem item) => mItemLinks.Add(item);
-
-        public void AddItems(BarItem[] items) => mItemLinks.AddRange(items);
 
         public void ShowPopup(Point screenPoint) => mMenu.Show(screenPoint);
-
-        public void HidePopup() => mMenu.Close();
 
         protected override void Dispose(bool disposing)
         {

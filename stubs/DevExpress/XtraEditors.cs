@@ -202,8 +202,6 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        public IStyleController StyleController { get; set; }
-
         private void LoadItems()
         {
             object value = EditValue;
@@ -328,8 +326,6 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        public IStyleController StyleController { get; set; }
-
         protected override void OnValueChanged(EventArgs eventargs)
         {
             UpdateDisplayText();
@@ -422,8 +418,6 @@ namespace DevExpress.XtraEditors
                 UpdateDisplayText();
             }
         }
-
-        public IStyleController StyleController { get; set; }
 
         protected override void OnValueChanged(EventArgs eventargs)
         {

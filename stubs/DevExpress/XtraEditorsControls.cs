@@ -14,11 +14,9 @@ namespace DevExpress.XtraEditors.Controls
 
     public class EditorButton
     {
-        public EditorButton() : this(ButtonPredefines.Combo) { }
+        public EditorButton() { }
 
-        public EditorButton(ButtonPredefines kind) { Kind = kind; }
-
-        public ButtonPredefines Kind { get; set; }
+        public EditorButton(ButtonPredefines kind) { }
     }
 
     public class EditorButtonCollection : List<EditorButton>
@@ -45,18 +43,12 @@ namespace DevExpress.XtraEditors.Controls
 
     public class QueryResultValueEventArgs : EventArgs
     {
-        public object Value { get; set; }
     }
 
     public delegate void QueryResultValueEventHandler(object sender, QueryResultValueEventArgs e);
 
-    public enum PopupCloseMode { Normal, Cancel }
-
     public class ClosedEventArgs : EventArgs
     {
-        public ClosedEventArgs(PopupCloseMode closeMode) { CloseMode = closeMode; }
-
-        public PopupCloseMode CloseMode { get; private set; }
     }
 
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);

@@ -393,9 +393,9 @@ namespace DevExpress.XtraEditors.Repository
             if (QueryResultValue != null) QueryResultValue(sender, new QueryResultValueEventArgs());
         }
 
-        internal void RaiseClosed(object sender, bool accepted)
+        internal void RaiseClosed(object sender)
         {
-            if (Closed != null) Closed(sender, new ClosedEventArgs(accepted ? PopupCloseMode.Normal : PopupCloseMode.Cancel));
+            if (Closed != null) Closed(sender, new ClosedEventArgs());
         }
     }
 }

@@ -42,8 +42,6 @@ namespace DevExpress.XtraGrid
 
         public object Value1 { get; set; }
 
-        public object Value2 { get; set; }
-
         /// <summary>A criteria text; stored only.</summary>
         public string Expression { get; set; }
 
@@ -55,7 +53,6 @@ namespace DevExpress.XtraGrid
             copy.Column = Column;
             copy.Condition = Condition;
             copy.Value1 = Value1;
-            copy.Value2 = Value2;
             copy.Expression = Expression;
             return copy;
         }

@@ -154,11 +154,6 @@ namespace DevExpress.XtraGrid.Columns
             get { return mOptionsFilter; }
         }
 
-        public BaseView View
-        {
-            get { return mView; }
-        }
-
         public override string ToString()
         {
             return Caption;

@@ -339,7 +339,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (e.Button == MouseButtons.Right)
             {
-                if (PopupMenuShowing != null) PopupMenuShowing(this, new PopupMenuShowingEventArgs(e.Location, CalcHitInfo(e.Location)));
+                if (PopupMenuShowing != null) PopupMenuShowing(this, new PopupMenuShowingEventArgs(e.Location));
                 return;
             }
             DataGridView.HitTestInfo hit = Grid.HitTest(e.X, e.Y);
@@ -454,9 +454,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 e.PaintBackground(e.ClipBounds, false);
                 Rectangle box = new Rectangle(rowPart.X + (rowPart.Width - 9) / 2, rowPart.Y + (rowPart.Height - 9) / 2, 9, 9);
-                ViewInfo.GridCellInfo info = new ViewInfo.GridCellInfo { CellButtonRect = IsMasterRowEmpty(handle) ? Rectangle.Empty : box, Bounds = rowPart };
+                ViewInfo.GridCellInfo info = new ViewInfo.GridCellInfo { CellButtonRect = IsMasterRowEmpty(handle) ? Rectangle.Empty : box };
                 if (first != null && CustomDrawCell != null)
-                    CustomDrawCell(this, new Base.RowCellCustomDrawEventArgs(first, handle, info, e.Graphics, rowPart));
+                    CustomDrawCell(this, new Base.RowCellCustomDrawEventArgs(first, handle, info));
                 if (!info.CellButtonRect.IsEmpty) DrawExpandButton(e.Graphics, info.CellButtonRect, IsExpanded(GetRow(handle)));
                 e.Handled = true;
                 return;
@@ -464,8 +464,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             GridColumn column = Grid.Columns[e.ColumnIndex].Tag as GridColumn;
             if (column == null) return;
             if (CustomDrawCell != null && (mExpanderColumn == null || column != first))
-                CustomDrawCell(this, new Base.RowCellCustomDrawEventArgs(column, handle,
-                    new ViewInfo.GridCellInfo { Bounds = rowPart }, e.Graphics, rowPart));
+                CustomDrawCell(this, new Base.RowCellCustomDrawEventArgs(column, handle, new ViewInfo.GridCellInfo()));
             if (column.ColumnEdit is RepositoryItemCheckEdit)
             {
                 e.PaintBackground(e.ClipBounds, true);
@@ -776,17 +775,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 Hide();
                 if (mView.mPopup == this) mView.mPopup = null;
                 if (accept) mEdit.RaiseQueryResultValue(mEdit);
-                mEdit.RaiseClosed(mEdit, accept);
+                mEdit.RaiseClosed(mEdit);
                 mView.InvalidateHandle(mView.HandleOf(mRow));
                 if (!mView.Grid.IsDisposed) mView.Grid.Focus();
                 Close();
             }
-        }
-
-        /// <summary>Finishes an open popup container as Enter (accept) or Escape (cancel) would.</summary>
-        internal void ClosePopup(bool accept)
-        {
-            if (mPopup != null) mPopup.Finish(accept);
         }
         #endregion
 

@@ -59,13 +59,11 @@ namespace DevExpress.XtraGrid.Views.Base
     /// <summary>Raised while a cell is drawn; Cell is the cell's GridCellInfo.</summary>
     public class RowCellCustomDrawEventArgs : EventArgs
     {
-        public RowCellCustomDrawEventArgs(GridColumn column, int rowHandle, object cell, Graphics graphics, Rectangle bounds)
+        public RowCellCustomDrawEventArgs(GridColumn column, int rowHandle, object cell)
         {
             Column = column;
             RowHandle = rowHandle;
             Cell = cell;
-            Graphics = graphics;
-            Bounds = bounds;
         }
 
         public GridColumn Column { get; private set; }
@@ -73,10 +71,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public int RowHandle { get; private set; }
 
         public object Cell { get; private set; }
-
-        public Graphics Graphics { get; private set; }
-
-        public Rectangle Bounds { get; private set; }
     }
 
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -87,17 +81,13 @@ namespace DevExpress.XtraGrid.Views.Base
     /// </summary>
     public class CustomColumnSortEventArgs : EventArgs
     {
-        public CustomColumnSortEventArgs(GridColumn column, object row1, object row2, object value1, object value2,
-            int listSourceRowIndex1, int listSourceRowIndex2, SortOrder sortOrder)
+        public CustomColumnSortEventArgs(GridColumn column, object row1, object row2, object value1, object value2)
         {
             Column = column;
             RowObject1 = row1;
             RowObject2 = row2;
             Value1 = value1;
             Value2 = value2;
-            ListSourceRowIndex1 = listSourceRowIndex1;
-            ListSourceRowIndex2 = listSourceRowIndex2;
-            SortOrder = sortOrder;
         }
 
         public GridColumn Column { get; private set; }
@@ -110,12 +100,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object Value2 { get; private set; }
 
-        public int ListSourceRowIndex1 { get; private set; }
-
-        public int ListSourceRowIndex2 { get; private set; }
-
-        public SortOrder SortOrder { get; private set; }
-
         public int Result { get; set; }
 
         public bool Handled { get; set; }
@@ -125,13 +109,10 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+        public FocusedRowChangedEventArgs(int focusedRowHandle)
         {
-            PrevFocusedRowHandle = prevFocusedRowHandle;
             FocusedRowHandle = focusedRowHandle;
         }
-
-        public int PrevFocusedRowHandle { get; private set; }
 
         public int FocusedRowHandle { get; private set; }
     }
@@ -147,22 +128,15 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     /// <summary>What lies under a point of a view's grid (in the grid's client coordinates).</summary>
     public class GridHitInfo
     {
-        internal GridHitInfo(Point hitPoint)
+        internal GridHitInfo()
         {
-            HitPoint = hitPoint;
             RowHandle = GridView.InvalidRowHandle;
         }
-
-        public Point HitPoint { get; private set; }
 
         /// <summary>Over a data or group row.</summary>
         public bool InRow { get; internal set; }
 
-        public bool InRowCell { get; internal set; }
-
         public int RowHandle { get; internal set; }
-
-        public GridColumn Column { get; internal set; }
 
         public bool InColumnPanel { get; internal set; }
 
@@ -176,8 +150,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     public class GridCellInfo
     {
         public Rectangle CellButtonRect { get; set; }
-
-        public Rectangle Bounds { get; internal set; }
     }
 }
 
@@ -235,15 +207,12 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// <summary>A right click in the view's grid; Point is in the coordinates CalcHitInfo takes.</summary>
     public class PopupMenuShowingEventArgs : EventArgs
     {
-        public PopupMenuShowingEventArgs(Point point, GridHitInfo hitInfo)
+        public PopupMenuShowingEventArgs(Point point)
         {
             Point = point;
-            HitInfo = hitInfo;
         }
 
         public Point Point { get; private set; }
-
-        public GridHitInfo HitInfo { get; private set; }
     }
 
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
@@ -712,7 +681,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public GridHitInfo CalcHitInfo(Point pt)
         {
-            GridHitInfo info = new GridHitInfo(pt);
+            GridHitInfo info = new GridHitInfo();
             DataGridView.HitTestInfo hit = Grid.HitTest(pt.X, pt.Y);
             if (hit.Type == DataGridViewHitTestType.ColumnHeader || hit.Type == DataGridViewHitTestType.TopLeftHeader)
                 info.InColumnPanel = true;
@@ -721,8 +690,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 info.InRow = true;
                 info.RowHandle = mDisplay[hit.RowIndex];
-                info.InRowCell = hit.Type == DataGridViewHitTestType.Cell;
-                if (hit.ColumnIndex >= 0) info.Column = Grid.Columns[hit.ColumnIndex].Tag as GridColumn;
             }
             return info;
         }
@@ -1387,12 +1354,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             object row = GetRow(handle);
             if (handle == mFocusedHandle && ReferenceEquals(row, mFocusedRow)) return;
-            int previous = mFocusedHandle;
             mFocusedHandle = handle;
             mFocusedRow = row;
             if (FocusedRowChanged == null) return;
             mRaisingFocus = true;
-            try { FocusedRowChanged(this, new FocusedRowChangedEventArgs(previous, handle)); }
+            try { FocusedRowChanged(this, new FocusedRowChangedEventArgs(handle)); }
             finally { mRaisingFocus = false; }
         }
         #endregion
@@ -1574,7 +1540,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             bool handled = false;
             if (column.SortMode == ColumnSortMode.Custom && CustomColumnSort != null)
             {
-                CustomColumnSortEventArgs e = new CustomColumnSortEventArgs(column, row1, row2, value1, value2, index1, index2, order);
+                CustomColumnSortEventArgs e = new CustomColumnSortEventArgs(column, row1, row2, value1, value2);
                 CustomColumnSort(this, e);
                 handled = e.Handled;
                 result = e.Result;

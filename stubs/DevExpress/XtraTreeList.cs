@@ -38,13 +38,10 @@ namespace DevExpress.XtraTreeList
 
     public class FocusedNodeChangedEventArgs : EventArgs
     {
-        public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node)
+        public FocusedNodeChangedEventArgs(TreeListNode node)
         {
-            OldNode = oldNode;
             Node = node;
         }
-
-        public TreeListNode OldNode { get; private set; }
 
         /// <summary>The focused node; null when nothing is focused.</summary>
         public TreeListNode Node { get; private set; }
@@ -54,18 +51,6 @@ namespace DevExpress.XtraTreeList
 
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value)
-        {
-            Node = node;
-            Column = column;
-            Value = value;
-        }
-
-        public TreeListNode Node { get; private set; }
-
-        public TreeListColumn Column { get; private set; }
-
-        public object Value { get; private set; }
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
@@ -98,15 +83,12 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListHitInfo
     {
-        internal TreeListHitInfo(HitInfoType type, TreeListNode node)
+        internal TreeListHitInfo(HitInfoType type)
         {
             HitInfoType = type;
-            Node = node;
         }
 
         public HitInfoType HitInfoType { get; private set; }
-
-        public TreeListNode Node { get; private set; }
     }
 
     #endregion
@@ -247,7 +229,7 @@ namespace DevExpress.XtraTreeList
                     var key = GetValue(record, KeyFieldName);
                     if (key == null || nodes.ContainsKey(key)) continue;
                     TreeListNode node;
-                    if (!mNodesByKey.TryGetValue(key, out node)) node = new TreeListNode(this, key);
+                    if (!mNodesByKey.TryGetValue(key, out node)) node = new TreeListNode(key);
                     node.Record = record;
                     node.Text = GetDisplayText(record);
                     node.PendingParent = null;
@@ -358,10 +340,9 @@ namespace DevExpress.XtraTreeList
             var node = SelectedNode as TreeListNode;
             var record = node?.Record;
             if (node == mFocusedNode && record == mFocusedRecord) return;
-            var old = mFocusedNode;
             mFocusedNode = node;
             mFocusedRecord = record;
-            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+            FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
         }
 
         protected override void OnAfterSelect(TreeViewEventArgs e)
@@ -384,9 +365,9 @@ namespace DevExpress.XtraTreeList
         public TreeListHitInfo CalcHitInfo(Point point)
         {
             var node = NodeAtRow(point.Y);
-            if (node == null || point.X < 0 || point.X >= ClientSize.Width) return new TreeListHitInfo(HitInfoType.None, null);
+            if (node == null || point.X < 0 || point.X >= ClientSize.Width) return new TreeListHitInfo(HitInfoType.None);
             var type = point.X >= node.Bounds.Left && point.X < node.Bounds.Right ? HitInfoType.Cell : HitInfoType.Row;
-            return new TreeListHitInfo(type, node);
+            return new TreeListHitInfo(type);
         }
 
         private TreeListNode NodeAtRow(int y)
@@ -448,7 +429,7 @@ namespace DevExpress.XtraTreeList
                 {
                     property.SetValue(node.Record, text);
                     node.Text = GetDisplayText(node.Record);
-                    CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(node, DisplayColumn, text));
+                    CellValueChanged?.Invoke(this, new CellValueChangedEventArgs());
                 }
             }
             HiddenEditor?.Invoke(this, EventArgs.Empty);
@@ -488,21 +469,16 @@ namespace DevExpress.XtraTreeList.Nodes
     /// <summary>One node per record key; the same object stays for the key across refreshes.</summary>
     public class TreeListNode : TreeNode
     {
-        internal TreeListNode(DevExpress.XtraTreeList.TreeList owner, object key)
+        internal TreeListNode(object key)
         {
-            TreeList = owner;
             Key = key;
         }
-
-        public DevExpress.XtraTreeList.TreeList TreeList { get; private set; }
 
         internal object Key { get; private set; }
 
         internal object Record { get; set; }
 
         internal TreeListNode PendingParent { get; set; }
-
-        public TreeListNode ParentNode => Parent as TreeListNode;
 
         public bool Expanded
         {
