@@ -1470,16 +1470,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             e.Value = column.ColumnEdit is RepositoryItemCheckEdit ? (object)(value is bool && (bool)value) : value;
         }
 
-        /// <summary>A text cell's edit; CellValueChanged is raised once the grid has finished the edit.</summary>
+        /// <summary>A text cell's edit; once the grid has finished the edit, a changed value is written
+        /// (raising CellValueChanged) if its row is still listed.</summary>
         private void OnGridCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
         {
             GridColumn column = e.ColumnIndex >= 0 ? Grid.Columns[e.ColumnIndex].Tag as GridColumn : null;
             object row = GetRow(HandleAt(e.RowIndex));
-            object written;
-            if (column == null || !WriteValue(row, column, e.Value, out written)) return;
+            object value = e.Value;
+            if (column == null || row == null || Equals(GetValue(row, column), value)) return;
             Post(() =>
             {
-                if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(HandleOf(row), column, written));
+                int handle = HandleOf(row);
+                if (handle >= 0) SetRowCellValue(handle, column, value);
             });
         }
 

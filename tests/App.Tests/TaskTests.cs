@@ -350,8 +350,15 @@ namespace App.Tests
             int asked = 0;
             AnswerQuestion(DialogResult.Yes, () => asked++);
 
+            var sync = new DesktopTodoSynchronizer(mApp, mTags) { DbContext = mDb };
             Grid.FocusedRowHandle = RowOf("a");
+            // A title editor left open when the list reloads queues nothing for sync.
+            Grid.FocusedColumn = Grid.Columns["Title"];
+            Table.BeginEdit(false);
             mController.DeleteItem();
+            Application.DoEvents();
+            sync.SaveSyncList();
+            Assert.AreEqual(1, sync.SyncCount);
             Assert.AreEqual(0, asked);
             Assert.AreEqual(2, Stored().Count);
 
