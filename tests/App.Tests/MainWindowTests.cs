@@ -152,6 +152,9 @@ namespace App.Tests
         [Test]
         public void OptionsAreSavedAndApplied()
         {
+            // An interval the combo does not list is kept.
+            var stored = new ConfigManager { SyncInterval = TimeSpan.FromMinutes(15) };
+            stored.Save();
             var form = Open();
             bool lines = new ConfigManager().ShowVerticalGridLines;
 
@@ -167,6 +170,7 @@ namespace App.Tests
             var config = new ConfigManager();
             Assert.AreEqual(!lines, config.ShowVerticalGridLines);
             Assert.IsTrue(config.SyncOnInterval);
+            Assert.AreEqual(TimeSpan.FromMinutes(15), config.SyncInterval);
             // A setting nothing assigned keeps its default through the save.
             Assert.AreEqual("http://api.toodledo.com/2/", config.ServiceUrl);
             Assert.AreEqual(!lines, Field<TaskView>(form, "taskView").ShowVerticalLines);
@@ -174,6 +178,7 @@ namespace App.Tests
 
             config.ShowVerticalGridLines = lines;
             config.SyncOnInterval = false;
+            config.SyncInterval = TimeSpan.FromMinutes(30);
             config.Save();
         }
 

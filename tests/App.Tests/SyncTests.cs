@@ -12,6 +12,7 @@ using desktoptodo.View;
 using Galvonix.DesktopTodo.DataAccess;
 using Galvonix.DesktopTodo.Model;
 using Galvonix.DesktopTodo.Sync;
+using Galvonix.DesktopTodo.Util;
 using NUnit.Framework;
 using Task = Galvonix.DesktopTodo.Model.Task;
 
@@ -34,7 +35,7 @@ namespace App.Tests
         public void StartServer()
         {
             mServiceUrls = new[] { mConfig.ServiceUrl, mConfig.ServiceSslUrl };
-            mServer = new TaskService.TaskServer(FreePort(), new[] { "ann:pw1", "bob:pw2", "cat:pw3", "dan:pw4" });
+            mServer = new TaskService.TaskServer(FreePort(), new[] { "ann:pw1", "bob:pw2", "cat:pw3", "dan:pw4", "eve:pw5" });
             mServer.Start();
         }
 
@@ -148,6 +149,37 @@ namespace App.Tests
         }
 
         [Test]
+        public void SignInKeepsThePasswordOutOfTheUrl()
+        {
+            var web = new RecordingWebClient();
+            new RequestUserId(web).GetUserId(new Account { UserName = "ann", Password = "pw1" });
+            Assert.That(web.Url, Does.Not.Contain("pw1"));
+            Assert.That(web.Body, Does.Contain("password=pw1"));
+        }
+
+        [Test]
+        public void EachTaskSyncReportsOnlyItsOwnEdits()
+        {
+            var e = new Client("eve", "pw5");
+            e.Sync();
+            e.Db.AddTask(new Task { Title = "Plan" });
+            e.Db.SaveChanges();
+            e.Sync();
+            // Without marks, each run takes the task from the server again.
+            Session.CurrentSession().LastEditTask = UnixDateTimeHelper.UnixEpoch;
+            var tasks = new TaskSynchronizer();
+            TaskSyncEventArgs done = null;
+            tasks.TaskSyncDone += (s, a) => done = a;
+            for (int i = 0; i < 2; i++)
+            {
+                done = null;
+                tasks.Sync(e.Db.Tasks.ToList());
+                Pump(() => done != null);
+            }
+            Assert.That(done.TasksEdited.Select(x => x.Title), Is.EqualTo(new[] { "Plan" }));
+        }
+
+        [Test]
         public void MissingCredentialsAreReported()
         {
             var c = new Client("", "");
@@ -235,6 +267,15 @@ namespace App.Tests
                 Application.DoEvents();
                 Thread.Sleep(5);
             }
+        }
+
+        /// <summary>Records what a request would send.</summary>
+        private class RecordingWebClient : IWebClient
+        {
+            public string Url, Body;
+            public event EventHandler<WebClientResponseEventArgs> ResponseGet, ResponsePost;
+            public void Get(string command, bool useSSL) { Url = command; }
+            public void Post(string command, string data, bool useSSL) { Url = command; Body = data; }
         }
 
         /// <summary>

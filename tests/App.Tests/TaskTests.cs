@@ -266,6 +266,19 @@ namespace App.Tests
             Assert.AreEqual(3, stored.Count);
             Assert.AreEqual(2, stored.Single(t => t.Id == parent.Id).Children);
             Assert.IsTrue(stored.Where(t => t.Id != parent.Id).All(t => t.Parent == parent.Id && t.Completed));
+
+            // Subtasks moved back to the root leave their parent without children.
+            AnswerQuestion(DialogResult.Yes);
+            Answer(f =>
+            {
+                if (!(f is MultiEditDialog)) return false;
+                Find<CheckEdit>(f, "chkParent").Checked = true;
+                Find<ComboBoxEdit>(f, "cbParent").SelectedIndex = 0;
+                Find<SimpleButton>(f, "btnOk").PerformClick();
+                return true;
+            });
+            TaskDialogUtil.ShowTaskDialog(mView, mDb.Tasks.Where(t => t.Id != parent.Id).ToList(), mDb.Folders.ToList(), mDb.Contexts.ToList(), null, mDb);
+            Assert.AreEqual(0, parent.Children);
         }
 
         [Test]

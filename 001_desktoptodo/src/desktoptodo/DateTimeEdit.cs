@@ -129,9 +129,9 @@ namespace desktoptodo
 
         public DateTime Date
         {
-            // The date editor always holds a DateTime, since clearing sets it to the epoch, so
-            // this cast does not meet null.
-            get { return (DateTime)deDate.EditValue; }
+            // The clear button sets the epoch, but a date emptied with the keyboard is null, which
+            // stands for the epoch too.
+            get { return DateTimeUtil.GetValue(deDate.EditValue); }
             set { deDate.EditValue = value; }
         }
 
@@ -145,7 +145,7 @@ namespace desktoptodo
         {
             // The epoch stands for "no due date", so the calendar opens on today instead of 1
             // January 1970.
-            if ((DateTime)deDate.EditValue == UnixDateTimeHelper.UnixEpoch)
+            if (Date == UnixDateTimeHelper.UnixEpoch)
             {
                 deDate.EditValue = DateTime.Now;
             }

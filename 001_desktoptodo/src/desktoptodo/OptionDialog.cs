@@ -111,9 +111,11 @@ namespace desktoptodo
             this._configManager.SyncOnStart = this.checkEdit_SyncOnStart.Checked;
             this._configManager.SyncOnExit = this.checkEdit_SyncOnExit.Checked;
             this._configManager.SyncOnInterval = this.checkEdit_SyncOnInterval.Checked;
-            // The combo value must be one of the interval keys; the indexer throws for null or any
-            // other text.
-            this._configManager.SyncInterval = intervals[this.comboBoxEdit_SyncInterval.EditValue as string];
+            // An empty combo, as loaded for a stored interval that matches no entry, keeps the
+            // stored interval.
+            TimeSpan interval;
+            if (intervals.TryGetValue(this.comboBoxEdit_SyncInterval.EditValue as string ?? "", out interval))
+                this._configManager.SyncInterval = interval;
             this._configManager.RetrieveCompletedTask = checkEdit_RetrieveCompletedTask.Checked;
 
             // Proxy

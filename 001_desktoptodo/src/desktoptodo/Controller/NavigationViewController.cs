@@ -86,6 +86,7 @@ namespace desktoptodo.Controller
             using (NavigationItemDialog dialog = new NavigationItemDialog())
             {
                 Navigation navi = fNavView.FocusedNavigation;
+                if (navi == null) return;
 
                 // The focused item decides the kind: the Folders root or any direct child of it
                 // adds a folder, the Contexts root or its child adds a context. Any other focus

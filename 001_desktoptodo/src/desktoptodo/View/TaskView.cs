@@ -394,6 +394,7 @@ namespace desktoptodo.View
 
         void OnCustomColumnSort(object sender, DevExpress.XtraGrid.Views.Base.CustomColumnSortEventArgs e)
         {
+            GridView parentView = sender as GridView;
             Task row1 = e.RowObject1 as Task;
             Task row2 = e.RowObject2 as Task;
             object value1 = e.Value1;
@@ -402,22 +403,22 @@ namespace desktoptodo.View
             // Date, priority and status columns compare the raw Task properties instead of the
             // cell values, because those cells show edited or display text rather than sortable
             // values.
-            if (e.Column == gridView1.Columns["StartDateTime"])
+            if (e.Column == parentView.Columns["StartDateTime"])
             {
                 value1 = row1.StartDateTime;
                 value2 = row2.StartDateTime;
             }
-            else if (e.Column == gridView1.Columns["DueDateTime"])
+            else if (e.Column == parentView.Columns["DueDateTime"])
             {
                 value1 = row1.DueDateTime;
                 value2 = row2.DueDateTime;
             }
-            else if (e.Column == gridView1.Columns["PriorityString"])
+            else if (e.Column == parentView.Columns["PriorityString"])
             {
                 value1 = row1.Priority;
                 value2 = row2.Priority;
             }
-            else if (e.Column == gridView1.Columns["StatusString"])
+            else if (e.Column == parentView.Columns["StatusString"])
             {
                 value1 = row1.Status;
                 value2 = row2.Status;

@@ -316,6 +316,9 @@ namespace Galvonix.DesktopTodo.Sync
                 {
                     if (serverFolders.Find(x => x.Id == localFolder.Id) == null)
                     {
+                        // A folder missing on the server is dropped from the pending edits, so it
+                        // is not sent back to the server.
+                        mDirtyObjects.Remove(localFolder);
                         mFoldersDeleted.Add(localFolder);
                     }
                 }

@@ -43,9 +43,9 @@ namespace Galvonix.DesktopTodo.Sync
             mWebClient.Get(command, useSSL);
         }
 
-        protected void post(string command, string data)
+        protected void post(string command, string data, bool useSSL = false)
         {
-            mWebClient.Post(command, data, false);
+            mWebClient.Post(command, data, useSSL);
         }
 
         protected void ASyncGet(string url)

@@ -30,8 +30,9 @@ namespace Galvonix.DesktopTodo.Sync
             mDoParseResponse = new DoParseResponse(ParseResponse);
             mDoNotifyResponse = new DoNotifyResponse(NotifyResponse);
 
-            get("ext/authenticate_hash/" 
-                + md5Hash + "/format/js?login=" 
+            // The login and password go in the form body, not the query string.
+            post("ext/authenticate_hash/" 
+                + md5Hash + "/format/js", "login=" 
                 + EncodeText(account.UserName) + "&password=" + 
                 EncodeText(account.Password), true);
         }

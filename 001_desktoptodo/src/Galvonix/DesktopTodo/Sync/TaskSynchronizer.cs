@@ -148,6 +148,7 @@ namespace Galvonix.DesktopTodo.Sync
 		{
 			mTasks = tasks;
 			mTasksAdded.Clear();
+			mTasksEdited.Clear();
 			mTasksDeleted.Clear();
 
 			AddTasks();
