@@ -272,9 +272,9 @@ namespace Galvonix.DesktopTodo.Sync
 			}
 			else
 			{
-				// Error code 13 skips the rest of the add step and carries on with deletes rather
-				// than ending the sync.
-				if ((int)e.Error.Data["ErrorCode"] == 13)
+				// An invalid parent id skips the rest of the add step and carries on with deletes
+				// rather than ending the sync.
+				if ((int)e.Error.Data["ErrorCode"] == RequestTask.ERROR_INVALID_PARENT_ID)
 				{
 					DeleteTask();
 				}
@@ -287,8 +287,8 @@ namespace Galvonix.DesktopTodo.Sync
 
 		private void OnTaskDeleted(object sender, ResponseEventArgs args)
 		{
-			// Error code 7 is handled like success: the batch is dropped and the next one is sent.
-			if (args.Error == null || (int)args.Error.Data["ErrorCode"] == 7)
+			// An invalid id is handled like success: the batch is dropped and the next one is sent.
+			if (args.Error == null || (int)args.Error.Data["ErrorCode"] == RequestTask.ERROR_INVALID_ID)
 			{
 				// Deletes and edits go out in batches of at most 50, so only the first 50 entries
 				// are removed before the next request.
