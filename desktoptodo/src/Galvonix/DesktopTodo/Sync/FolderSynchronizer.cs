@@ -198,9 +198,8 @@ namespace Galvonix.DesktopTodo.Sync
 
         public virtual string GetNewIds()
         {
-            string delimiter = ",";
             // Ids are joined with commas so they can be stored and read back by the Load methods.
-            return string.Join(delimiter, mNewObjects.Cast<DesktopTodoObject>().Select(c => c.Id));
+            return string.Join(",", mNewObjects.Cast<DesktopTodoObject>().Select(c => c.Id));
         }
 
         public string GetDeletedIds()
@@ -210,8 +209,7 @@ namespace Galvonix.DesktopTodo.Sync
 
         public string GetDirtyIds()
         {
-            string delimiter = ",";
-            return string.Join(delimiter, mDirtyObjects.Cast<DesktopTodoObject>().Select(c => c.Id));
+            return string.Join(",", mDirtyObjects.Cast<DesktopTodoObject>().Select(c => c.Id));
         }
 
         public virtual void LoadNewIds(string newIdsString, List<T> items)

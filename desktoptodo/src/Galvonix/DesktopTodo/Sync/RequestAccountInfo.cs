@@ -27,8 +27,7 @@ namespace Galvonix.DesktopTodo.Sync
             mArg = new ResponseGetAccountInfoEventArgs();
             mDoParseResponse = this.ParseResponse;
             mDoNotifyResponse = this.NotifyResponse;
-            string r = _SERVER_URL + "?user_info" + "&eid=" + session.Key; 
-            ASyncGet(r);
+            ASyncGet(_SERVER_URL + "?user_info" + "&eid=" + session.Key);
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace Galvonix.DesktopTodo.Sync
                 sb.Append("{\"id\": null, \"title\": \"" + EncodeText(note.Title) + "\", \"folder\": " + note.Folder + ", \"text\": \"" + EncodeText(note.Text) + "\"}");
             }
 
-            post("add_notes.php?key=" + session.Key + "&notes=" + sb + "", "");
+            post("add_notes.php?key=" + session.Key + "&notes=" + sb, "");
         }
 
         public void EditNote(List<Note> notes, Session session)
@@ -90,7 +90,7 @@ namespace Galvonix.DesktopTodo.Sync
                 sb.Append("{\"id\": \"" + note.Id + "\", \"title\": \"" + EncodeText(note.Title) + "\", \"folder\": " + note.Folder + ", \"text\": \"" + EncodeText(note.Text) + "\"}");
             }
 
-            post("edit_notes.php?key=" + session.Key + "&notes=" + sb + "", "");
+            post("edit_notes.php?key=" + session.Key + "&notes=" + sb, "");
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Galvonix.DesktopTodo.Sync
                 sb.Append("{\"id\": \"" + noteIds[i] + "\"}");
             }
 
-            get("delete_notes.php?key=" + session.Key + "&notes=" + sb + "");
+            get("delete_notes.php?key=" + session.Key + "&notes=" + sb);
         }
 
         private void DoParseGetNotesResponse(string response)

@@ -226,7 +226,7 @@ namespace Galvonix.DesktopTodo.Sync
         private void NotifyEditTask()
         {
             if(this.TaskEdited != null)
-                this.TaskEdited(this, this.mArg as ResponseEventArgs);
+                this.TaskEdited(this, this.mArg);
         }
 
         public event EventHandler<ResponseEventArgs> TaskEdited;
