@@ -118,16 +118,16 @@ namespace Galvonix.DesktopTodo.Sync
 
         private void DoParseGetNotesResponse(string response)
         {
-            var ret = mArg as ResponseGetNotesEventArgs;
+            var arg = mArg as ResponseGetNotesEventArgs;
 
-            ret.Notes = new List<Note>();
-            JArray o = JArray.Parse(response);
+            arg.Notes = new List<Note>();
+            JArray reply = JArray.Parse(response);
             // Starts at 1, so the first element of the reply array is skipped and is not turned
             // into a note.
-            for (int i = 1; i < o.Count; i++)
+            for (int i = 1; i < reply.Count; i++)
             {
-                Note note = JsonConvert.DeserializeObject<Note>(o[i].ToString());
-                ret.Notes.Add(note);
+                Note note = JsonConvert.DeserializeObject<Note>(reply[i].ToString());
+                arg.Notes.Add(note);
             }
         }
 
@@ -138,14 +138,14 @@ namespace Galvonix.DesktopTodo.Sync
 
         private void DoParseGetDeletedNotesResponse(string response)
         {
-            JArray o = JArray.Parse(response);
+            JArray reply = JArray.Parse(response);
             List<string> ids = new List<string>();
             // Each element must be an object with an id field; an element without one adds a null
             // id.
-            for (int i = 0; i < o.Count; i++) ids.Add((string)o[i]["id"]);
+            for (int i = 0; i < reply.Count; i++) ids.Add((string)reply[i]["id"]);
 
-            var tmp = mArg as ResponseGetDeletedNotesEventArgs;
-            tmp.DeletedIds = ids;
+            var arg = mArg as ResponseGetDeletedNotesEventArgs;
+            arg.DeletedIds = ids;
         }
 
         private void DoNotifyGotDeletedNotes()
@@ -155,10 +155,10 @@ namespace Galvonix.DesktopTodo.Sync
 
         private void DoParseNotesResponse(string response)
         {
-            var ret = mArg as ResponseGetNotesEventArgs;
+            var arg = mArg as ResponseGetNotesEventArgs;
             // The whole reply is read as a note list, so unlike the get-notes reply no leading
             // element is skipped.
-            ret.Notes = JsonConvert.DeserializeObject<List<Note>>(response);
+            arg.Notes = JsonConvert.DeserializeObject<List<Note>>(response);
         }
 
         private void DoNotifyNotesAdded()

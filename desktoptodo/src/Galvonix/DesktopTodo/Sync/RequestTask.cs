@@ -59,15 +59,15 @@ namespace Galvonix.DesktopTodo.Sync
             ResponseGetTasksEventArgs arg = this.mArg as ResponseGetTasksEventArgs;
             arg.Tasks = new List<Task>();
 
-            JArray parentObj = JArray.Parse(response);
+            JArray reply = JArray.Parse(response);
             // Total above Count means more pages remain, to be fetched with a larger start.
-            arg.Count = int.Parse(parentObj[0]["count"].ToString());
-            arg.Total = int.Parse(parentObj[0]["total"].ToString());
+            arg.Count = int.Parse(reply[0]["count"].ToString());
+            arg.Total = int.Parse(reply[0]["total"].ToString());
 
             // An array with only the header yields an empty, non-null task list.
-            for (int i = 1; i < parentObj.Count; i++)
+            for (int i = 1; i < reply.Count; i++)
             {
-                Task task = JsonConvert.DeserializeObject<Task>(parentObj[i].ToString());
+                Task task = JsonConvert.DeserializeObject<Task>(reply[i].ToString());
                 arg.Tasks.Add(task);
             }
         }
@@ -99,12 +99,12 @@ namespace Galvonix.DesktopTodo.Sync
         /// </summary>
         private void ParseGetDeletedTasks(string response)
         {
-            JArray parentObj = JArray.Parse(response);
+            JArray reply = JArray.Parse(response);
             List<string> ids = new List<string>();
             // An empty array yields an empty id list rather than null.
-            for (int i = 0; i < parentObj.Count; i++)
+            for (int i = 0; i < reply.Count; i++)
             {
-                ids.Add((string)parentObj[i]["tid"]);
+                ids.Add((string)reply[i]["tid"]);
             }
             ResponseGetDeletedTasksEventArgs arg = this.mArg as ResponseGetDeletedTasksEventArgs;
             arg.DeletedIds = ids;

@@ -251,8 +251,8 @@ namespace Galvonix.DesktopTodo.Sync
 							delegate(Task x) { return x.Parent == mNewObjects[0].Id; }
 						);
 
-						foreach (Task w in list)
-							w.Parent = tasks[0].Id;
+						foreach (Task child in list)
+							child.Parent = tasks[0].Id;
 					}
 
 					tasks[0].Copy(mNewObjects[0]);
