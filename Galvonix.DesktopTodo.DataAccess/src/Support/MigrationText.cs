@@ -6,19 +6,14 @@ namespace Support
     /// Obfuscated string table of this assembly. Its encoded data is not part of the sources, so
     /// no id can be answered: every lookup throws. The migrations that read it are outside the
     /// configuration's migrations namespace and never run; the licensing copy (StringCipher) reads
-    /// it through GetString.
+    /// it too.
     /// </summary>
     internal static class MigrationText
     {
         #region Methods
-        public static string ft4x6GTJL(int id)
-        {
-            throw new InvalidOperationException("String table entry " + id + " is not available.");
-        }
-
         public static string GetString(int id)
         {
-            return ft4x6GTJL(id);
+            throw new InvalidOperationException("String table entry " + id + " is not available.");
         }
         #endregion
     }

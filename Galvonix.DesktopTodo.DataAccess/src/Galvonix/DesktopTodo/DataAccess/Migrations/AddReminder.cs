@@ -34,13 +34,13 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         {
             // The column is non-nullable with no default value given, so existing rows need a
             // value the provider can supply.
-            AddColumn(Support.MigrationText.ft4x6GTJL(854), Support.MigrationText.ft4x6GTJL(876), ReminderColumn, null);
+            AddColumn(Support.MigrationText.GetString(854), Support.MigrationText.GetString(876), ReminderColumn, null);
         }
 
         public override void Down()
         {
             // Dropping the column discards any reminder values stored in it.
-            DropColumn(Support.MigrationText.ft4x6GTJL(896), Support.MigrationText.ft4x6GTJL(918));
+            DropColumn(Support.MigrationText.GetString(896), Support.MigrationText.GetString(918));
         }
 
         private static ColumnModel ReminderColumn(ColumnBuilder columns)
@@ -57,7 +57,7 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         {
             get
             {
-                return Support.MigrationText.ft4x6GTJL(938);
+                return Support.MigrationText.GetString(938);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         {
             get
             {
-                return this.resources.GetString(Support.MigrationText.ft4x6GTJL(996));
+                return this.resources.GetString(Support.MigrationText.GetString(996));
             }
         }
 

@@ -31,14 +31,14 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
             try
             {
                 this.AlterColumn(
-                    Support.MigrationText.ft4x6GTJL(1012),
-                    Support.MigrationText.ft4x6GTJL(1034),
+                    Support.MigrationText.GetString(1012),
+                    Support.MigrationText.GetString(1034),
                     UpFirstColumn);
                 // If the first change throws, this one is never reached, yet no error reaches the
                 // caller.
                 this.AlterColumn(
-                    Support.MigrationText.ft4x6GTJL(1046),
-                    Support.MigrationText.ft4x6GTJL(1068),
+                    Support.MigrationText.GetString(1046),
+                    Support.MigrationText.GetString(1068),
                     UpSecondColumn);
             }
             catch (Exception exception)
@@ -50,8 +50,8 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         public override void Down()
         {
             // Unlike Up, an error here propagates and stops the downgrade.
-            this.AlterColumn(Support.MigrationText.ft4x6GTJL(1080), Support.MigrationText.ft4x6GTJL(1102), DownFirstColumn);
-            this.AlterColumn(Support.MigrationText.ft4x6GTJL(1114), Support.MigrationText.ft4x6GTJL(1136), DownSecondColumn);
+            this.AlterColumn(Support.MigrationText.GetString(1080), Support.MigrationText.GetString(1102), DownFirstColumn);
+            this.AlterColumn(Support.MigrationText.GetString(1114), Support.MigrationText.GetString(1136), DownSecondColumn);
         }
 
         #endregion
@@ -62,7 +62,7 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         {
             get
             {
-                return Support.MigrationText.ft4x6GTJL(1148);
+                return Support.MigrationText.GetString(1148);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         {
             get
             {
-                return this.resources.GetString(Support.MigrationText.ft4x6GTJL(1226));
+                return this.resources.GetString(Support.MigrationText.GetString(1226));
             }
         }
 
