@@ -189,7 +189,7 @@ namespace Galvonix.DesktopTodo.DataAccess
             // The Unix epoch as CompletionDate marks an unfinished task, so open tasks pass
             // whatever CompletedStart is. Only top-level tasks are returned. Start and due dates
             // must both fall strictly before MaxDate.
-            var tasks = Tasks.Where(x =>
+            return Tasks.Where(x =>
                 (x.CompletionDate >= param.CompletedStart || x.CompletionDate == UnixDateTimeHelper.UnixEpoch) &&
                 (x.StartDate < param.MaxDate) &&
                 (x.DueDate < param.MaxDate) &&
@@ -197,25 +197,20 @@ namespace Galvonix.DesktopTodo.DataAccess
                 (x.Status <= param.MaxStatus) &&
                 (x.Parent == Task.None.Id)
                 ).ToList();
-
-            return tasks;
         }
 
         public List<Task> GetActiveTasks()
         {
             // Unfinished top-level tasks, with no date, priority or status filter.
-            var tasks = Tasks.Where(x =>
+            return Tasks.Where(x =>
                 (x.CompletionDate == UnixDateTimeHelper.UnixEpoch) &&
                 (x.Parent == Task.None.Id)
                 ).ToList();
-
-            return tasks;
         }
 
         public List<Task> GetSubTasks(Task parentTask)
         {
-            var tasks = Tasks.Where(x => x.Parent == parentTask.Id).ToList();
-            return tasks;
+            return Tasks.Where(x => x.Parent == parentTask.Id).ToList();
         }
 
         public Task GetParentTask(Task task)
