@@ -23,8 +23,8 @@ namespace Galvonix.DesktopTodo.Model
         {
             if (theTags != null && theTags != "")
             {
-                // Trim with an empty char array strips whitespace. "a,,b" yields an empty tag.
-                Tags = theTags.TrimStart(new char[1] { ',' }).TrimEnd(new char[1] { ',' }).Split(',').Select(x => x.TrimStart(new char[0]).TrimEnd(new char[0])).ToList().Union(Tags).ToList();
+                // "a,,b" yields an empty tag.
+                Tags = theTags.TrimStart(',').TrimEnd(',').Split(',').Select(x => x.Trim()).Union(Tags).ToList();
                 Tags.Sort();
             }
 
