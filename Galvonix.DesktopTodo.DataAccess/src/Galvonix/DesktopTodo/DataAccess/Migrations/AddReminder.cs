@@ -46,7 +46,7 @@ namespace Galvonix.DesktopTodo.DataAccess.Migrations
         private static ColumnModel ReminderColumn(ColumnBuilder columns)
         {
             // Non-nullable int; the remaining arguments are left unset.
-            return columns.Int(new bool?(false), false, null, null, null, null);
+            return columns.Int(false, false, null, null, null, null);
         }
 
         #endregion
