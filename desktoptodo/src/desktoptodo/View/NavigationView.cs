@@ -424,7 +424,7 @@ namespace desktoptodo.View
             // 
             // imageCollection
             // 
-            this.imageCollection.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("hfeP5ihkL.ImageStream")));
+            this.imageCollection.ImageStream = ((DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("imageCollection.ImageStream")));
             this.imageCollection.Images.SetKeyName(0, "Folder.png");
             this.imageCollection.Images.SetKeyName(1, "Label_16x16.png");
             this.imageCollection.Images.SetKeyName(2, "Star_16x16.png");
