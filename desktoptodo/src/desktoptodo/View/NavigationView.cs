@@ -67,11 +67,7 @@ namespace desktoptodo.View
             {
                 if (navigationTreeList.FocusedNode == null) return NavFolder;
 
-                using (var mc = new NavigationItemDialog())
-                {
-                    var navigation = navigationTreeList.GetDataRecordByNode(navigationTreeList.FocusedNode) as Navigation;
-                    return navigation;
-                }
+                return navigationTreeList.GetDataRecordByNode(navigationTreeList.FocusedNode) as Navigation;
             }
 
             // Setting this moves focus to the tree node bound to the given entry; a null value
