@@ -284,22 +284,22 @@ namespace desktoptodo.View
         /// Every node's record is a Navigation, so the direct cast holds; the image index selects
         /// from the image collection set below.
         /// </summary>
-        private void navigationTreeList_GetStateImage(object e,
-            DevExpress.XtraTreeList.GetStateImageEventArgs x)
+        private void navigationTreeList_GetStateImage(object sender,
+            DevExpress.XtraTreeList.GetStateImageEventArgs e)
         {
-            var nav = (Navigation)navigationTreeList.GetDataRecordByNode(x.Node);
-            x.NodeImageIndex = nav.ImageIndex;
+            var nav = (Navigation)navigationTreeList.GetDataRecordByNode(e.Node);
+            e.NodeImageIndex = nav.ImageIndex;
         }
 
         /// <summary>
         /// A null node reports the folder root, matching the fallback in FocusedNavigation.
         /// </summary>
-        private void navigationTreeList_FocusedNodeChanged(object e,
-            DevExpress.XtraTreeList.FocusedNodeChangedEventArgs x)
+        private void navigationTreeList_FocusedNodeChanged(object sender,
+            DevExpress.XtraTreeList.FocusedNodeChangedEventArgs e)
         {
             Navigation n;
-            if (x.Node != null)
-                n = navigationTreeList.GetDataRecordByNode(x.Node) as Navigation;
+            if (e.Node != null)
+                n = navigationTreeList.GetDataRecordByNode(e.Node) as Navigation;
             else
                 n = NavFolder;
 
@@ -307,29 +307,29 @@ namespace desktoptodo.View
                 FocusedNavigationChanged(this, new NavigationEventArgs { Navigation = n });
         }
 
-        private void navigationTreeList_MouseUp(object e,
-            MouseEventArgs x)
+        private void navigationTreeList_MouseUp(object sender,
+            MouseEventArgs e)
         {
-            var ml = e as DevExpress.XtraTreeList.TreeList;
+            var treeList = sender as DevExpress.XtraTreeList.TreeList;
 
             // The context menu opens only on a plain right click while the tree is not editing or
             // dragging, and only for folder or context entries and their children.
-            if (x.Button == MouseButtons.Right
+            if (e.Button == MouseButtons.Right
                     && Control.ModifierKeys == Keys.None
-                    && ml.State == DevExpress.XtraTreeList.TreeListState.Regular)
+                    && treeList.State == DevExpress.XtraTreeList.TreeListState.Regular)
             {
-                if (ml.FocusedNode == NavFolder.GetView(ml)
-                    || ml.FocusedNode == NavContext.GetView(ml)
-                    || ml.FocusedNode.HasAsParent(NavFolder.GetView(ml))
-                    || ml.FocusedNode.HasAsParent(NavContext.GetView(ml)))
+                if (treeList.FocusedNode == NavFolder.GetView(treeList)
+                    || treeList.FocusedNode == NavContext.GetView(treeList)
+                    || treeList.FocusedNode.HasAsParent(NavFolder.GetView(treeList))
+                    || treeList.FocusedNode.HasAsParent(NavContext.GetView(treeList)))
                 {
-                    var me = ml.PointToClient(Control.MousePosition);
-                    var ms = ml.CalcHitInfo(me);
+                    var point = treeList.PointToClient(Control.MousePosition);
+                    var hitInfo = treeList.CalcHitInfo(point);
 
                     // Clicks on empty space below the rows open no menu even when a node is
                     // focused.
-                    if (ms.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Cell
-                        || ms.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Row)
+                    if (hitInfo.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Cell
+                        || hitInfo.HitInfoType == DevExpress.XtraTreeList.HitInfoType.Row)
                     {
                         // This event is raised without a null check, so it needs a subscriber
                         // whenever folder or context entries can be right-clicked.
@@ -349,8 +349,8 @@ namespace desktoptodo.View
         /// The focused entry is taken as the edited one, which holds because editing starts on the
         /// focused node.
         /// </summary>
-        private void navigationTreeList_CellValueChanged(object e,
-            DevExpress.XtraTreeList.CellValueChangedEventArgs x)
+        private void navigationTreeList_CellValueChanged(object sender,
+            DevExpress.XtraTreeList.CellValueChangedEventArgs e)
         {            
             FocusedNavigation.Save();
             if (FocusedNavigationEdited != null)
@@ -450,34 +450,34 @@ namespace desktoptodo.View
         /// <summary>
         /// IsTagChild and IsTagItem apply the same test.
         /// </summary>
-        private bool IsFolderChild(Navigation e)
+        private bool IsFolderChild(Navigation navigation)
         {
-            return e.ParentId == NavFolder.Id;
+            return navigation.ParentId == NavFolder.Id;
         }
 
-        private bool IsContextChild(Navigation e)
+        private bool IsContextChild(Navigation navigation)
         {
-            return e.ParentId == NavContext.Id;
+            return navigation.ParentId == NavContext.Id;
         }
 
-        private bool IsTagChild(Navigation e)
+        private bool IsTagChild(Navigation navigation)
         {
-            return e.ParentId == navTag.Id;
+            return navigation.ParentId == navTag.Id;
         }
 
-        private bool IsTagItem(Navigation e)
+        private bool IsTagItem(Navigation navigation)
         {
-            return e.ParentId == navTag.Id;
+            return navigation.ParentId == navTag.Id;
         }
 
-        private void AddTagNavigation(string e)
+        private void AddTagNavigation(string tag)
         {
-            NavList.Add(new TagNavigation(e, navTag));
+            NavList.Add(new TagNavigation(tag, navTag));
         }
 
-        private bool IsLastNavigation(Navigation e)
+        private bool IsLastNavigation(Navigation navigation)
         {
-            return e.Id == configManager.CurrentNavigation;
+            return navigation.Id == configManager.CurrentNavigation;
         }
     }
 }
