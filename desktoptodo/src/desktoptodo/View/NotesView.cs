@@ -211,12 +211,12 @@ namespace desktoptodo.View
         {
             // Pair every call with EndUpdate; the grid holds off refreshing until the matching
             // end.
-            gridNotes.BeginDataUpdate(); ;
+            gridNotes.BeginDataUpdate();
         }
 
         public void EndUpdate()
         {
-            gridNotes.EndDataUpdate(); ; 
+            gridNotes.EndDataUpdate();
         }
  
         protected override void Dispose(bool disposing)
@@ -242,7 +242,7 @@ namespace desktoptodo.View
         {
             get
             {
-                return this as Control;
+                return this;
             }
         }
         
