@@ -52,8 +52,8 @@ namespace desktoptodo.View
                 List<Note> notes = new List<Note>();
                 // Group rows can be among the selected handles, and their GetRow result adds a
                 // null entry to the list.
-                int[] selFolders = gridNotes.GetSelectedRows();
-                foreach (int i in selFolders)
+                int[] selRows = gridNotes.GetSelectedRows();
+                foreach (int i in selRows)
                 {
                     Note note = gridNotes.GetRow(i) as Note;
                     notes.Add(note);
@@ -65,7 +65,7 @@ namespace desktoptodo.View
         public NotesView()
         {
             InitializeComponent();
-            ShowEditor();
+            PrepareLayoutManager();
        } 
 
         private void InitializeComponent()
@@ -358,7 +358,7 @@ namespace desktoptodo.View
                     NoteEditSaved(this, new NoteEditEventArgs() { Note = noteView.Note});
             }
         }
-        private void ShowEditor()
+        private void PrepareLayoutManager()
         {
             if (layoutManager == null)
             {

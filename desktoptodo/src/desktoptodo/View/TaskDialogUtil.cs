@@ -47,14 +47,14 @@ namespace desktoptodo.View
                 {
                     using (var dialog = new MultiEditDialog(folders, contexts, activeTasks))
                     {
-                        bool enableParentSelection = false;
+                        bool hasChildren = false;
                         foreach(Task task in tasks)
                         {
                             // Parent selection is turned off as soon as any selected task has
                             // children of its own.
-                            enableParentSelection = enableParentSelection || task.Children > 0;
+                            hasChildren = hasChildren || task.Children > 0;
                         }
-                        dialog.SetEnableParentSelection(!enableParentSelection);
+                        dialog.SetEnableParentSelection(!hasChildren);
 
                         var result = dialog.ShowDialog();
 
@@ -74,16 +74,16 @@ namespace desktoptodo.View
                                         // parent, so no child count is kept for the root.
                                         if (propertyName == "Parent")
                                         {
-                                            Task oldTask = dbContext.GetParentTask(task);
+                                            Task oldParent = dbContext.GetParentTask(task);
                                             string newParentId = (string)multiEditValue.Value;
-                                            if (oldTask.Id != newParentId)
+                                            if (oldParent.Id != newParentId)
                                             {
-                                                Task newTask = dbContext.Tasks.FirstOrDefault(e => e.Id == newParentId);
+                                                Task newParent = dbContext.Tasks.FirstOrDefault(e => e.Id == newParentId);
                                                 // Both counts are moved before the new parent id is
                                                 // written, because the old parent is looked up from
                                                 // the task's current parent.
-                                                oldTask.Children = oldTask.Children - 1;
-                                                if (newTask != null) newTask.Children = newTask.Children + 1;
+                                                oldParent.Children = oldParent.Children - 1;
+                                                if (newParent != null) newParent.Children = newParent.Children + 1;
                                             }
                                         }
 

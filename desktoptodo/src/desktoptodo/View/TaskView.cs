@@ -498,9 +498,9 @@ namespace desktoptodo.View
             {
                 GridView detailView = gridControl1.FocusedView as GridView;
 
-                using (GridLayoutManager datailViewManager = new GridLayoutManager(configManager.AppDataPath + @"DetailView.xml", detailView))
+                using (GridLayoutManager detailViewManager = new GridLayoutManager(configManager.AppDataPath + @"DetailView.xml", detailView))
                 {
-                    datailViewManager.SaveToXml();
+                    detailViewManager.SaveToXml();
                 }
             }
         }
