@@ -18,8 +18,7 @@ namespace desktoptodo
 
         public override List<Task> GetTasks(List<Task> tasks)
         {
-            var predi = new Predicate<Task>(IsDueToday);
-            return tasks.FindAll(predi);
+            return tasks.FindAll(IsDueToday);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Galvonix.DesktopTodo.Model;
 using Galvonix.DesktopTodo.Util;
@@ -23,8 +22,7 @@ namespace desktoptodo
 
         public override List<Task> GetTasks(List<Task> tasks)
         {
-            var predi = new Predicate<Task>(HasNoDueDate);
-            return tasks.FindAll(predi);
+            return tasks.FindAll(HasNoDueDate);
         }
 
         /// <summary>

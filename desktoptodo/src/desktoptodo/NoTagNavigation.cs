@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Galvonix.DesktopTodo.Model;
 
@@ -22,8 +21,7 @@ namespace desktoptodo
 
         public override List<Task> GetTasks(List<Task> tasks)
         {
-            var predi = new Predicate<Task>(HasNoTag);
-            return tasks.FindAll(predi);
+            return tasks.FindAll(HasNoTag);
         }
 
         /// <summary>
