@@ -13,7 +13,7 @@ namespace desktoptodo
         /// </summary>
         public NoTagNavigation(Navigation parent)
         {
-            Id = parent.Id + "No_Tag".Trim();
+            Id = parent.Id + "No_Tag";
             Title = TitleText;
             ParentId = parent.Id;
             ImageIndex = 10;

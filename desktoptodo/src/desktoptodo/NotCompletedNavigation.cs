@@ -10,7 +10,7 @@ namespace desktoptodo
         {
             // The id is the parent's id with a fixed suffix, so each parent gets exactly one of
             // these nodes and the child id can be traced back to it.
-            Id = parent.Id + "|COMPLETED".Trim();
+            Id = parent.Id + "|COMPLETED";
             Title = "Not Completed";
             ParentId = parent.Id;
             ImageIndex = 3;
