@@ -1,6 +1,5 @@
 #region
 
-using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Windows.Forms;
@@ -59,7 +58,7 @@ namespace desktoptodo.Controller
     {
       // Each load builds a fresh TaskList, replacing the previous one, so additions and deletions
       // apply only to the list currently shown.
-      mTasks = new TaskList(mDbContext, (IList<Task>)mDbContext.GetActiveTasks());
+      mTasks = new TaskList(mDbContext, mDbContext.GetActiveTasks());
       mTaskView.LoadTasks(mTasks);
     }
 
@@ -75,7 +74,7 @@ namespace desktoptodo.Controller
 
     private void OpenTask(object t, TaskCalendarEventArgs e)
     {
-      if (TaskDialogUtil.ShowTaskDialog(((Control)mTaskView), Resources.Task_DialogCaption, e.Task,
+      if (TaskDialogUtil.ShowTaskDialog(mTaskView.View, Resources.Task_DialogCaption, e.Task,
         mDbContext.Folders.ToList(), mDbContext.Contexts.ToList(), mDbContext.GetActiveTasks(),
         mDbContext) == DialogResult.OK)
       {

@@ -174,17 +174,17 @@ namespace desktoptodo.Controller
 
 		public override void Find()
 		{
-			((View.TaskView)mTaskView).Find();
+			TaskView.Find();
 		}
 
 		public override void Group()
 		{
-			((View.TaskView)mTaskView).Group();
+			TaskView.Group();
 		}
 
 		public override void Columns()
 		{
-			((View.TaskView)mTaskView).Columns();
+			TaskView.Columns();
 		}
 
 		public override void Filter()
