@@ -240,10 +240,10 @@ namespace desktoptodo.Controller
                 var webException = e.Error as System.Net.WebException;
                 if (webException == null)
                 {
-                    // Error code 2 is treated as a token problem: a fresh token is fetched and the
+                    // An invalid key is treated as a token problem: a fresh token is fetched and the
                     // chain restarts, but only if the last attempt was over a minute ago, which
                     // keeps it from retrying in a tight loop.
-                    if ((int) e.Error.Data["ErrorCode"] == 2)
+                    if ((int) e.Error.Data["ErrorCode"] == RequestAccountInfo.ERROR_INVALID_KEY)
                     {
                         // With no such gap the error is shown instead, so a token that keeps
                         // failing ends the round after one retry.
