@@ -413,14 +413,14 @@ namespace desktoptodo
                         Galvonix.DesktopTodo.Model.Context context;
                         // The lookup runs only when the set has rows. If no row matches the task's
                         // Folder id, the field is shown empty.
-                        if (this.DbContext.Folders.Count<Galvonix.DesktopTodo.Model.Folder>() > 0)
+                        if (this.DbContext.Folders.Count() > 0)
                         {
-                            folder = this.DbContext.Folders.FirstOrDefault<Galvonix.DesktopTodo.Model.Folder>(f => f.Id == value.Folder);
+                            folder = this.DbContext.Folders.FirstOrDefault(f => f.Id == value.Folder);
                             this.txtFolder.Text = folder != null ? folder.Name : "";
                         }
-                        if (this.DbContext.Contexts.Count<Galvonix.DesktopTodo.Model.Context>() > 0)
+                        if (this.DbContext.Contexts.Count() > 0)
                         {
-                            context = this.DbContext.Contexts.FirstOrDefault<Galvonix.DesktopTodo.Model.Context>(c => c.Id == value.Context);
+                            context = this.DbContext.Contexts.FirstOrDefault(c => c.Id == value.Context);
                             this.txtContext.Text = context != null ? context.Name : "";
                         }
                     }
